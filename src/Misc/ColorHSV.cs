@@ -1,0 +1,161 @@
+using UnityEngine;
+
+namespace Cyvatix.Misc
+{
+	/// <summary>
+	/// Color representation in hsv format.
+	/// </summary>
+	internal class ColorHSV
+	{
+		private float h, s, v, a;
+
+		public ColorHSV (float h, float s, float v)
+		{
+			this.h = h;
+			this.s = s;
+			this.v = v;
+			this.a = 1.0f;
+		}
+
+		public ColorHSV (float h, float s, float v, float a)
+		{
+			this.h = h;
+			this.s = s;
+			this.v = v;
+			this.a = a;
+		}
+
+		/// <summary>
+		/// Hue is in degrees 0 to 360, saturation and value 0 to 1; hue -1 marks a grey without a
+		/// defined hue.
+		/// </summary>
+		public ColorHSV (Color color)
+		{
+			float min = Mathf.Min (Mathf.Min (color.r, color.g), color.b);
+			float max = Mathf.Max (Mathf.Max (color.r, color.g), color.b);
+			float delta = max - min;
+
+			a = color.a;
+			v = max;
+			if (!Mathf.Approximately (max, 0.0f))
+			{
+				s = delta / max;
+			}
+			else
+			{
+				// r = g = b = 0.
+				s = 0.0f;
+				h = -1.0f;
+				return;
+			}
+
+			if (Mathf.Approximately (min, max))
+			{
+				// r = g = b.
+				v = max;
+				s = 0.0f;
+				h = -1.0f;
+			}
+			else
+			{
+				if (color.r == max)
+				{
+					// Each branch gives the hue in sixths of the circle; pure green (0,1,0) takes
+					// the second branch, 2 + 0 = 2, times 60 = 120.
+					h = (color.g - color.b) / delta;
+				}
+				else if (color.g == max)
+				{
+					h = 2.0f + ((color.b - color.r) / delta);
+				}
+				else
+				{
+					h = 4.0f + ((color.r - color.g) / delta);
+				}
+
+				h *= 60.0f;
+				// Red-dominant colours with more blue than green come out negative, so -30 becomes
+				// 330.
+				if (h < 0.0f)
+				{
+					h += 360.0f;
+				}
+			}
+		}
+
+		public Color ToColor()
+		{
+			// Zero saturation is grey, so hue is not used and the -1 marker never reaches the
+			// sector switch.
+			if (s == 0.0f)
+			{
+				return new Color (v, v, v, a);
+			}
+
+			float hh = h / 60.0f;
+			// The sector 0 to 5 picks the RGB order; a hue of exactly 360 gives 6 and falls into
+			// the default case like sector 5.
+			int i = (int)Mathf.Floor (hh);
+			float dd = hh - i;
+			float pp = v;
+			float qq = pp * (1.0f - s);
+			float tt = pp * (1.0f - (s * dd));
+			float uu = pp * (1.0f - (s * (1.0f - dd)));
+
+			Color color = new Color (0.0f, 0.0f, 0.0f, a);
+			switch (i)
+			{
+				case 0:
+					color.r = pp;
+					color.g = uu;
+					color.b = qq;
+					break;
+
+				case 1:
+					color.r = tt;
+					color.g = pp;
+					color.b = qq;
+					break;
+
+				case 2:
+					color.r = qq;
+					color.g = pp;
+					color.b = uu;
+					break;
+
+				case 3:
+					color.r = qq;
+					color.g = tt;
+					color.b = pp;
+					break;
+
+				case 4:
+					color.r = uu;
+					color.g = qq;
+					color.b = pp;
+					break;
+
+				default:
+					color.r = pp;
+					color.g = qq;
+					color.b = tt;
+					break;
+			}
+
+			return color;
+		}
+
+		/// <summary>
+		/// Gets color by values.
+		/// </summary>
+		/// <param name="h">Color's hue.</param>
+		/// <param name="s">Color's saturation.</param>
+		/// <param name="v">Color's value.</param>
+		/// <returns>Color;</returns>
+		public static Color GetRandomColor (float h, float s, float v)
+		{
+			ColorHSV color = new ColorHSV (h, s, v);
+			return color.ToColor();
+		}
+	}
+}

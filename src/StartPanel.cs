@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Cyvatix.Core;
+using Cyvatix.Localization;
+
+public class StartPanel : MonoBehaviour
+{
+	[SerializeField]
+	private Text m_hintText = null;
+	
+	private void OnEnable()
+	{
+		string yourMotherHintText = SingletonGlobal<LocalizationManager>.Instance.GetText("goal_txt_tutorial");
+		m_hintText.text = yourMotherHintText;
+	}
+
+	public void OnStartButtonClick()
+	{
+		if (GamePlaySceneController.Instance.Started)
+		{
+			GamePlaySceneController.Instance.StartPanel = false;
+			GamePlaySceneController.Instance.ContinueLevel();
+		}
+		else
+		{
+			GamePlaySceneController.Instance.StartPanel = false;
+			GamePlaySceneController.Instance.HUD = true;
+			GamePlaySceneController.Instance.StartLevel();
+		}
+	}
+}
