@@ -6,7 +6,7 @@ using Cyvatix.Localization;
 public class StartPanel : MonoBehaviour
 {
 	[SerializeField]
-	private Text m_hintText = null;
+	private UnityEngine.UI.Text m_hintText = null;
 	
 	private void OnEnable()
 	{

@@ -37,7 +37,7 @@ public class Group
     [JsonProperty("name")]
     public string       Name { get; set; }
 
-    [JsonProperty("type")]
+    [JsonProperty("type"), JsonConverter(typeof(ResourceTypeEnumConverter))]
     public ResourceType Type { get; set; }
 
     [JsonProperty("keys")]

@@ -44,7 +44,7 @@ namespace Cyvatix.Localization
 			// Перезаписываем в источнике звука клип с новым значением.
 			bool isPlaying = m_audioSource.isPlaying;
 			m_audioSource.Stop();
-			m_audioSource.clip = LocalizationManager.Instance.GetSound (m_index);
+			m_audioSource.clip = (m_index < 0 ? LocalizationManager.Instance.GetSound (KeyName, out m_index) : LocalizationManager.Instance.GetSound (m_index));
 			if (isPlaying)
 			{
 				m_audioSource.Play();

@@ -40,7 +40,7 @@ namespace Cyvatix.Localization
 			}
 
 			// Задаем в тексте новое значение.
-			m_text.text = LocalizationManager.Instance.GetText (m_index);
+			m_text.text = (m_index < 0 ? LocalizationManager.Instance.GetText (KeyName, out m_index) : LocalizationManager.Instance.GetText (m_index));
 
 			return m_text.text != string.Empty;
 		}

@@ -40,7 +40,7 @@ namespace Cyvatix.Localization
 			}
 
 			// Перезаписываем в спрайте изображения новое значение.
-			Texture2D texture = LocalizationManager.Instance.GetTexture (m_index) as Texture2D;
+			Texture2D texture = (m_index < 0 ? LocalizationManager.Instance.GetTexture (KeyName, out m_index) : LocalizationManager.Instance.GetTexture (m_index)) as Texture2D;
 			if (texture == null)
 			{
 				return false;

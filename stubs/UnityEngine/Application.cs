@@ -1,0 +1,185 @@
+// Stand-in for the Unity engine (UnityEngine.Application, Screen, Debug, AudioSource,
+// AudioListener, AndroidJavaClass): values the host sets, one line a log message on standard
+// error, and sound sources that play in simulated time (nothing is heard).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WP8Player = 26, BlackBerryPlayer = 28, PSP2 = 22
+    }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        private static string s_persistentDataPath;
+
+        /// <summary>The player platform of the running OS, unless the host sets another.</summary>
+        public static RuntimePlatform platform { get; set; } = DefaultPlatform();
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (s_persistentDataPath == null) s_persistentDataPath = Path.Combine(Path.GetTempPath(), "cyvatix-data");
+                Directory.CreateDirectory(s_persistentDataPath);
+                return s_persistentDataPath;
+            }
+            set { s_persistentDataPath = value; }
+        }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string bundleIdentifier { get; set; } = "com.cyvatix.game";
+        public static string productName { get; set; } = "Cyvatix";
+        public static string version { get; set; } = "1.0";
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static bool isLoadingLevel { get; internal set; }
+        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void Quit() { Debug.Log("Application.Quit"); }
+
+        private static RuntimePlatform DefaultPlatform()
+        {
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
+            return RuntimePlatform.LinuxPlayer;
+        }
+
+        internal static void Reset()
+        {
+            platform = DefaultPlatform();
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            isLoadingLevel = false;
+        }
+    }
+
+    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
+
+    public struct Resolution
+    {
+        public int width, height, refreshRate;
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+        public static float dpi { get; set; } = 160f;
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1280, height = 720, refreshRate = 60 };
+        internal static void Reset()
+        {
+            width = 1280; height = 720; dpi = 160f;
+            currentResolution = new Resolution { width = 1280, height = 720, refreshRate = 60 };
+        }
+    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        /// <summary>Set by the host; true by default.</summary>
+        public static bool isDebugBuild { get; set; } = true;
+
+        /// <summary>Every message logged, for the host to read; EngineHost.Reset clears it.</summary>
+        public static event Action<string, LogType> logged;
+
+        public static void Log(object message) { Write(LogType.Log, message); }
+        public static void Log(object message, Object context) { Write(LogType.Log, message); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+        public static void LogError(object message) { Write(LogType.Error, message); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+        public static void Break() { Write(LogType.Log, "Debug.Break"); }
+
+        private static void Write(LogType type, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Console.Error.WriteLine((type == LogType.Log ? "" : type + ": ") + text.Replace("\n", " "));
+            logged?.Invoke(text, type);
+        }
+
+        internal static void Reset() { logged = null; isDebugBuild = true; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        private double m_startTime = double.NaN;
+        private AudioClip m_clip;
+
+        public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float time { get { return isPlaying ? (float)(Time.m_time - m_startTime) % Math.Max(clip.length, 1e-6f) : 0f; } }
+
+        /// <summary>True from Play until the clip's length has passed in simulated time (always, when looping).</summary>
+        public bool isPlaying
+        {
+            get
+            {
+                if (double.IsNaN(m_startTime) || m_clip == null || AudioListener.pause) return false;
+                return loop || Time.m_time - m_startTime < m_clip.length - 1e-6;
+            }
+        }
+
+        public void Play() { m_startTime = Time.m_time; }
+        public void Stop() { m_startTime = double.NaN; }
+        public void Pause() { m_startTime = double.NaN; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause { get; set; }
+        public static float volume { get; set; } = 1f;
+    }
+
+    /// <summary>
+    /// There is no Java VM here: only java/util/Locale's getDefault().toString() is answered, from
+    /// the host's current culture; anything else throws as on a machine without one.
+    /// </summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        internal readonly string m_className;
+        internal readonly object m_value;
+        internal AndroidJavaObject(string className, object value) { m_className = className; m_value = value; }
+        public AndroidJavaObject(string className, params object[] args) { throw NoVm(className); }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (m_className == "java/util/Locale" && methodName == "toString" && m_value is CultureInfo culture)
+                return (T)(object)culture.Name.Replace('-', '_');
+            throw NoVm(m_className + "." + methodName);
+        }
+        public void Call(string methodName, params object[] args) { throw NoVm(m_className + "." + methodName); }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            if (m_className == "java/util/Locale" && methodName == "getDefault" && typeof(T) == typeof(AndroidJavaObject))
+                return (T)(object)new AndroidJavaObject("java/util/Locale", (object)CultureInfo.CurrentCulture);
+            throw NoVm(m_className + "." + methodName);
+        }
+
+        public void Dispose() { }
+        internal static Exception NoVm(string what) { return new InvalidOperationException("JNI: no Java VM to call " + what); }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, (object)null) { }
+    }
+}
