@@ -1,0 +1,9 @@
+using System;
+
+namespace Cyvatix.WebServices
+{
+	public interface IOfferwall
+	{
+		void ShowOfferwall(Action<bool> onResult = null);
+	}
+}
