@@ -14,9 +14,38 @@ public class GamePlaySceneController : SingletonLocal<GamePlaySceneController>
 	private GameObject m_hud = null;
 
 	[SerializeField]
+	private GameObject m_menuPanel = null;
+
+	[SerializeField]
+	private GameObject m_shopPanel = null;
+
+	[SerializeField]
+	private GameObject m_loadingProgress = null;
+
+	[SerializeField]
 	private GameplayBase m_gameplay = null;
 
 	private bool m_started = false;
+
+	/// <summary>
+	/// True once any purchase is made: no more ads are shown.
+	/// </summary>
+	public bool AdOff { get; set; }
+
+	/// <summary>
+	/// True once the blue fish bonus is bought for ever.
+	/// </summary>
+	public bool BlueBonusInfinite { get; set; }
+
+	/// <summary>
+	/// Seconds of blue fish bonus bought.
+	/// </summary>
+	public int BlueBonusTime { get; set; }
+
+	/// <summary>
+	/// Seconds of green fish bonus bought.
+	/// </summary>
+	public int GreenBonusTime { get; set; }
 
 	public bool StartPanel
 	{
@@ -28,6 +57,24 @@ public class GamePlaySceneController : SingletonLocal<GamePlaySceneController>
 	{
 		get { return m_hud.activeSelf; }
 		set { m_hud.SetActive(value); }
+	}
+
+	public bool MenuPanel
+	{
+		get { return m_menuPanel.activeSelf; }
+		set { m_menuPanel.SetActive(value); }
+	}
+
+	public bool ShopPanel
+	{
+		get { return m_shopPanel.activeSelf; }
+		set { m_shopPanel.SetActive(value); }
+	}
+
+	public bool LoadingProgress
+	{
+		get { return m_loadingProgress.activeSelf; }
+		set { m_loadingProgress.SetActive(value); }
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Cyvatix.Core;
 using Cyvatix.Localization;
+using Text = UnityEngine.UI.Text;
 
 public class ShopPanel : MonoBehaviour
 {

@@ -2,11 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Cyvatix.Core;
 using Cyvatix.Localization;
+using Text = UnityEngine.UI.Text;
 
 public class StartPanel : MonoBehaviour
 {
 	[SerializeField]
-	private UnityEngine.UI.Text m_hintText = null;
+	private Text m_hintText = null;
 	
 	private void OnEnable()
 	{
