@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (UnityEngine.SocialPlatforms): the interfaces of a social platform,
+// its local user and an achievement, as the project and the Google Play Games stand-in use them.
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+    }
+
+    public interface ILocalUser
+    {
+        string id { get; }
+        string userName { get; }
+        bool authenticated { get; }
+    }
+
+    public interface IAchievement
+    {
+        string id { get; }
+        double percentCompleted { get; }
+        bool completed { get; }
+    }
+}
