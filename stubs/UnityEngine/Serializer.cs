@@ -149,7 +149,9 @@ namespace UnityEngine
             }
             if (token is JObject o && !type.IsPrimitive)
             {
-                var value = Activator.CreateInstance(type, true);
+                // As the engine does, a class without a parameterless constructor is made without running one.
+                var value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
+                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 if (!type.IsValueType) FillDefaults(value);
                 ReadFields(o, value);
                 return value;
