@@ -49,7 +49,7 @@ namespace UnityEngine
         {
             if (target == null) return;
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+            if (go != null) go.m_dontDestroyOnLoad = true;
             else target.m_dontDestroyOnLoad = true;
         }
 
