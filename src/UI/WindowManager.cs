@@ -261,14 +261,14 @@ namespace Cyvatix.UI
 		}
 
 		/// <summary>
-		/// Saves each window's input state and then disables input, from the top of the stack down.
+		/// Saves each window's input state and then disables input, from the top of the stack down
+		/// to the next modal record, which is disabled as well.
 		/// </summary>
 		private void DeactivateWindowsBelow()
 		{
 			this.windowsStates.Reverse();
 			foreach (var state in this.windowsStates)
 			{
-				state.isModal = false;
 				state.isEnabled = state.window.DoCheckInput;
 				state.window.DoCheckInput = false;
 				if (state.isModal)
