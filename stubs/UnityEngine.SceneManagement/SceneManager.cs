@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): scene loads by name or build index.
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): scene loads by name.
 // The scenes are the builders the host registers with EngineHost.RegisterScene; the load itself is
 // carried out by EngineHost at the end of the next frame.
 namespace UnityEngine.SceneManagement
@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int buildIndex, string name) { this.buildIndex = buildIndex; this.name = name; }
         public int buildIndex { get; }
         public string name { get; }
-        public bool IsValid() { return buildIndex >= 0; }
     }
 
     public static class SceneManager
@@ -20,19 +19,10 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads the scene at the end of the frame; Single mode destroys the objects not kept by DontDestroyOnLoad.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            LoadScene(EngineHost.SceneIndex(sceneName), mode, sceneName);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneBuildIndex, mode, "#" + sceneBuildIndex);
-        }
-
-        private static void LoadScene(int index, LoadSceneMode mode, string what)
-        {
-            if (EngineHost.SceneName(index) == null)
+            int index = EngineHost.SceneIndex(sceneName);
+            if (index < 0)
             {
-                Debug.LogError("Scene '" + what + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
             EngineHost.RequestLoad(index, mode == LoadSceneMode.Additive);

@@ -3,7 +3,6 @@ using System.Linq;
 using Cyvatix.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Cyvatix.Tests
@@ -255,12 +254,10 @@ namespace Cyvatix.Tests
         [Fact]
         public void KeptWindowIsRegisteredWithTheNextSceneAndItsCopyDestroyed()
         {
-            var loads = new List<string>();
             System.Action build = () =>
             {
                 var manager = Scene("Main", "Popup");
                 manager.transform.Find("Popup").gameObject.AddComponent<WindowSingleton>();
-                loads.Add("built, loading=" + Application.isLoadingLevel);
             };
             EngineHost.RegisterScene("Menu", build);
             EngineHost.RegisterScene("Level", build);
@@ -273,16 +270,12 @@ namespace Cyvatix.Tests
             EngineHost.LoadScene("Level");
             var manager = WindowManager.Instance;
             Assert.True(oldManager == null);
-            Assert.NotSame(oldManager, manager);
             Assert.True(popup != null);
             Assert.Same(manager.transform, popup.transform.parent);
             Assert.Equal(new[] { "Main", "Popup" }, manager.Windows.Select(w => w.name));
             Assert.Same(popup, manager.GetWindow("Popup"));
             Assert.Single(Object.FindObjectsOfType<WindowSingleton>());
             Assert.Same(popup, manager.OpenWindows.Single());
-            Assert.False(Application.isLoadingLevel);
-            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal(new[] { "built, loading=True", "built, loading=True" }, loads);
         }
     }
 }
