@@ -613,9 +613,10 @@ namespace Cyvatix.Events
 
             Log.Info("Выполнение запуска события '{0}'.", e.Name);
             // The controller is stored before Start, so IsEventStarted already reports true while
-            // the chain runs, including during nested synchronous actions.
+            // the chain runs, including during nested synchronous actions; it is dropped when the
+            // chain ends, so that the event can run again.
             ActiveEvents[e] = new EventController(e);
-            ActiveEvents[e].Start(onResult);
+            ActiveEvents[e].Start((result) => { ActiveEvents.Remove(e); if (onResult != null) onResult(result); });
         }
 
         #endregion

@@ -149,7 +149,9 @@ namespace UnityEngine
             }
             if (token is JObject o && !type.IsPrimitive)
             {
-                var value = Activator.CreateInstance(type, true);
+                // Like the engine, a class without a parameterless constructor is made without one.
+                var value = type.IsValueType || type.GetConstructor(Flags, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 if (!type.IsValueType) FillDefaults(value);
                 ReadFields(o, value);
                 return value;
