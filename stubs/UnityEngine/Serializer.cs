@@ -149,8 +149,8 @@ namespace UnityEngine
             }
             if (token is JObject o && !type.IsPrimitive)
             {
-                // As the engine does, a class without a parameterless constructor is made without running one.
-                var value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
+                // Like the engine, a class without a parameterless constructor is made without one.
+                var value = type.IsValueType || type.GetConstructor(Flags, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 if (!type.IsValueType) FillDefaults(value);
                 ReadFields(o, value);
