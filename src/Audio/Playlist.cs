@@ -100,9 +100,9 @@ namespace Cyvatix.Audio
 		public override bool Stop(float time = 0)
 		{
 			// Emptying the queue makes the next Play build a fresh round, reshuffled when
-			// DoShuffle is set, instead of resuming at the old head.
+			// DoShuffle is set, instead of resuming at the old head. The fade time is passed on.
 			m_clipsToPlay.Clear();
-			return base.Stop();
+			return base.Stop(time);
 		}
 
 		/// <summary>

@@ -30,8 +30,8 @@ namespace Cyvatix.Profiles
     {
       set
       {
-        // The equality check runs on the raw value, before clamping.
-        if(m_value == value)
+        // The equality check runs on the clamped value, so 1.7 over a stored 1 is no change.
+        if(m_value == Mathf.Clamp01(value))
         {
           return;
         }

@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 namespace Cyvatix.Profiles
 {
   /// <summary>
-  /// Writes the tutorial as is_over plus a steps array of name and is_over pairs. There is no read
-  /// override, so reading uses the base method and returns null.
+  /// Writes the tutorial as is_over plus a steps array of name and is_over pairs, and reads the
+  /// same shape back.
   /// </summary>
   public class FieldTutorialConverter : FieldBaseConverter
   {
@@ -41,6 +41,22 @@ namespace Cyvatix.Profiles
           }
         writer.WriteEndArray();
       writer.WriteEndObject();
+    }
+    protected override object ReadAdditionalData(JToken container, FieldBase target)
+    {
+      FieldTutorial field_tutorial = target as FieldTutorial;
+
+      if(field_tutorial == null) { return null; }
+
+      var steps = new System.Collections.Generic.List<FieldTutorial.FieldTutorialStep>();
+      foreach(JToken item in container["steps"])
+      {
+        steps.Add(new FieldTutorial.FieldTutorialStep { Name = (string)item["name"], IsOver = (bool)item["is_over"] });
+      }
+
+      field_tutorial.IsOver = (bool)container["is_over"];
+      field_tutorial.Steps = steps;
+      return target;
     }
   }
 }
