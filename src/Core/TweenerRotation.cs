@@ -97,12 +97,12 @@ namespace Cyvatix.Core
 		}
 
 		/// <summary>
-		/// For example, from 0 to 90 with percent 0.5, the angle passed is (0 − 90) × 0.5 + 0 =
-		/// −45. The axis is Vector3.back.
+		/// For example, from 30 to 90 with percent 0.5, the angle passed is (30 − 90) × 0.5 − 30 =
+		/// −60. The axis is Vector3.back, so the object turns 60 degrees about Z.
 		/// </summary>
 		protected virtual Quaternion GetRotation(float angleFrom, float angleTo, float percent)
 		{
-			Quaternion result = Quaternion.AngleAxis((angleFrom - angleTo) * percent + angleFrom, Vector3.back);
+			Quaternion result = Quaternion.AngleAxis((angleFrom - angleTo) * percent - angleFrom, Vector3.back);
 			return result;
 		}
 	}
