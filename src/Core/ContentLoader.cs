@@ -222,7 +222,8 @@ namespace Cyvatix.Core
 			if ( !m_assetBase.TryGetValue( bundleName, out l_bundle ) ) return false;
 
 			var l_request = l_bundle.LoadAllAssetsAsync< T >();
-			var l_names = l_bundle.GetAllAssetNames();
+			// Only the names of assets of type T, so that they pair with the loaded objects.
+			var l_names = System.Array.FindAll( l_bundle.GetAllAssetNames(), l_name => l_bundle.LoadAsset< T >( l_name ) != null );
 			StartCoroutine( CoroutineAsyncRequestAll( bundleName, l_names, l_request ) );
 			return true;
 		}

@@ -462,11 +462,13 @@ namespace Cyvatix.Tests
             Assert.True(loader.LoadAssetAsync("b", "b"));
             Assert.True(loader.LoadAssetAsync<Texture2D>("a", "pic"));
             Assert.True(loader.LoadAllAssetAsync("a"));
+            Assert.True(loader.LoadAllAssetAsync<AudioClip>("a"));
             Assert.Empty(loaded);
             EngineHost.Run(1f);
             Assert.Equal(new[] { "a/beep.wav", "a/pic", "a/pic.png", "a/text/hello.txt", "b/b" }, loaded.Keys.OrderBy(k => k, StringComparer.Ordinal));
             Assert.Same(pic, loaded["a/pic"]);
             Assert.Same(hello, loaded["a/text/hello.txt"]);
+            Assert.IsType<AudioClip>(loaded["a/beep.wav"]);
 
             var bee = loader.LoadAsset("b", "b");
             Assert.True(loader.Unload("a", true));
