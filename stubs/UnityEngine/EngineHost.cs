@@ -48,7 +48,6 @@ namespace UnityEngine
         /// <summary>Sends Awake/OnEnable or OnDisable down a hierarchy whose active state changed.</summary>
         internal static void ActivationChanged(GameObject go, bool active)
         {
-            if (!go.m_activeSelf) return;
             foreach (var mb in go.m_components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.m_destroyed) continue;
@@ -59,7 +58,8 @@ namespace UnityEngine
                     mb.StopAllCoroutines();
                 }
             }
-            foreach (Transform child in go.transform.Children()) ActivationChanged(child.gameObject, active);
+            foreach (Transform child in go.transform.Children())
+                if (child.gameObject.m_activeSelf) ActivationChanged(child.gameObject, active);
         }
 
         // ---------------------------------------------------------------- destruction
