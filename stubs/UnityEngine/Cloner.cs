@@ -44,7 +44,7 @@ namespace UnityEngine
             if (rotation.HasValue) t.rotation = rotation.Value;
 
             // The clone wakes up (Awake, OnEnable) once it is whole, when it is active.
-            bool active = clone.m_activeSelf;
+            bool active = source.m_activeSelf;
             clone.m_activeSelf = false;
             clone.SetActive(active);
             return map[original];
