@@ -153,6 +153,8 @@ namespace Cyvatix.UI
 			for (int i = 0; i < this.m_slideList.Count; i++)
 			{
 				SlideBase slide = this.m_slideList[i];
+				// The slide being shown becomes current, so Finish hides the one on screen.
+				slide.OnWillShow.AddListener((SlideBase slideb) => { this.m_currentSlide = slideb; });
 				if (this.DoAutoChange)
 				{
 					slide.OnDidShow.AddListener((SlideBase slideb) =>

@@ -189,7 +189,7 @@ namespace Cyvatix.UI
                 // m_current keeps its old value.
                 if (m_current >= index)
                 {
-                    CurrentIndex = index - 1;
+                    CurrentIndex = m_current - 1;
                 }
 
                 return page;

@@ -1,6 +1,6 @@
 /*
  * Tracks UiItem components under this object in a lazily built cache; adding reparents an item
- * here, while removing, deleting and clearing detach or destroy items and rebuild the cache.
+ * here, while removing, deleting and clearing detach or destroy items; each rebuilds the cache.
  */
 using UnityEngine;
 
@@ -41,6 +41,7 @@ namespace Cyvatix.UI
             {
                 // False keeps the item's local position, rotation and scale.
                 item.transform.SetParent(transform, false);
+                RefreshItems();
             }
         }
         
