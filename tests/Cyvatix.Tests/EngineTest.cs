@@ -21,6 +21,8 @@ namespace Cyvatix.Tests
             Directory.CreateDirectory(Path.Combine(Scratch, "Resources"));
             EngineHost.ResourcesRoot = Path.Combine(Scratch, "Resources");
             Application.persistentDataPath = Path.Combine(Scratch, "Data");
+            // WWWLoader keeps the first persistent data path it sees; each test has its own.
+            typeof(Cyvatix.Core.WWWLoader).GetField("m_applicationPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, string.Empty);
             Debug.logged += (message, type) => Logs.Add(type + ": " + message);
         }
 
