@@ -29,7 +29,7 @@ public static class Program
 			if (!panel.gameObject.activeSelf) continue;
 			Console.WriteLine("[" + panel.name + "]");
 			foreach (var text in panel.GetComponentsInChildren<UnityEngine.UI.Text>())
-				Console.WriteLine("  " + text.name + ": " + text.text);
+				if (text.enabled) Console.WriteLine("  " + text.name + ": " + text.text);
 		}
 	}
 }

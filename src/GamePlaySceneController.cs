@@ -1,9 +1,11 @@
 /*
  * The start of the game's scene: shows and hides its panels and runs the level's gameplay session.
  */
+using System.Collections;
 using UnityEngine;
 using Cyvatix.Core;
 using Cyvatix.Gameplay;
+using Cyvatix.WebServices;
 
 public class GamePlaySceneController : SingletonLocal<GamePlaySceneController>
 {
@@ -83,6 +85,19 @@ public class GamePlaySceneController : SingletonLocal<GamePlaySceneController>
 	public bool Started
 	{
 		get { return m_started; }
+	}
+
+	/// <summary>
+	/// Asks the store for its products once it is connected, so the shop can show their prices.
+	/// </summary>
+	private IEnumerator Start()
+	{
+		IConnection store = WebServiceUtils.Connection(WrapperType.OPEN_IAB);
+		while (!store.IsConnected)
+		{
+			yield return null;
+		}
+		WebServicesHelpers.RequestProducts();
 	}
 
 	public void StartLevel()
