@@ -7,59 +7,23 @@ using UnityEngine;
 
 namespace Cyvatix.Core
 {
-	public class SingletonGlobal<T> : MonoBehaviour where T : SingletonGlobal<T>
+	public class SingletonGlobal<T> : SingletonLocal<T> where T : SingletonGlobal<T>
 	{
-		private static T s_instance;
-
-		public static T Instance
+		public static new T Instance
 		{
 			get
 			{
-				if (s_instance == null)
-				{
-					s_instance = FindObjectOfType<T>();
-				}
-				if (s_instance == null)
+				if (SingletonLocal<T>.Instance == null)
 				{
 					new GameObject(typeof(T).Name).AddComponent<T>();
 				}
-				return s_instance;
+				return SingletonLocal<T>.Instance;
 			}
 		}
 
-		public static bool IsInit
+		private protected override void OnKept()
 		{
-			get { return s_instance != null; }
-		}
-
-		protected void Awake()
-		{
-			if (s_instance != null && s_instance != this)
-			{
-				Destroy(this);
-				return;
-			}
-			s_instance = (T)this;
 			DontDestroyOnLoad(gameObject);
-			OnAwaken();
-		}
-
-		protected void OnDestroy()
-		{
-			if (s_instance != this)
-			{
-				return;
-			}
-			OnDestroyed();
-			s_instance = null;
-		}
-
-		protected virtual void OnAwaken()
-		{
-		}
-
-		protected virtual void OnDestroyed()
-		{
 		}
 	}
 }

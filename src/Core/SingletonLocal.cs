@@ -36,6 +36,7 @@ namespace Cyvatix.Core
 				return;
 			}
 			s_instance = (T)this;
+			OnKept();
 			OnAwaken();
 		}
 
@@ -47,6 +48,13 @@ namespace Cyvatix.Core
 			}
 			OnDestroyed();
 			s_instance = null;
+		}
+
+		/// <summary>
+		/// Runs when this instance is kept, before OnAwaken.
+		/// </summary>
+		private protected virtual void OnKept()
+		{
 		}
 
 		protected virtual void OnAwaken()
