@@ -15,14 +15,25 @@ namespace UnityEngine
     {
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+        /// <summary>
+        /// The project's fields that are public or [SerializeField]; of the engine's own types below
+        /// the object and component bases, every field that holds state (the engine serializes its
+        /// own types' properties).
+        /// </summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             var result = new List<FieldInfo>();
-            for (var t = type; t != null && t != typeof(object) && t.Assembly != typeof(Serializer).Assembly; t = t.BaseType)
-                result.AddRange(t.GetFields(Flags | BindingFlags.DeclaredOnly).Where(IsSerialized));
-            if (type.Assembly == typeof(Serializer).Assembly && type.IsValueType)
-                result.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public));
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Serializer).Assembly;
+                result.AddRange(t.GetFields(Flags | BindingFlags.DeclaredOnly).Where(f => engine ? IsState(f) : IsSerialized(f)));
+            }
             return result;
+        }
+
+        private static bool IsState(FieldInfo f)
+        {
+            return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false);
         }
 
         private static bool IsSerialized(FieldInfo f)
