@@ -10,8 +10,8 @@ namespace UnityEngine
         {
             var obj = (ScriptableObject)Activator.CreateInstance(type, true);
             Serializer.FillDefaults(obj);
-            Messages.CallPlain(obj, "Awake");
-            Messages.CallPlain(obj, "OnEnable");
+            Messages.Call(obj, "Awake", null, false);
+            Messages.Call(obj, "OnEnable", null, false);
             return obj;
         }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }

@@ -106,10 +106,15 @@ namespace UnityEngine
         /// <summary>The unscaled length of a frame in simulated seconds.</summary>
         public static float FrameTime { get { return Time.frameDelta; } set { Time.frameDelta = value; } }
 
+        /// <summary>A snapshot of the scripts of all live objects.</summary>
+        private static MonoBehaviour[] Behaviours()
+        {
+            return AllGameObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>()).ToArray();
+        }
+
         private static IEnumerable<MonoBehaviour> Running()
         {
-            return AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_components.OfType<MonoBehaviour>().ToArray())
-                .Where(mb => !mb.m_destroyed && mb.enabled && mb.m_awoken).ToArray();
+            return Behaviours().Where(mb => !mb.m_destroyed && mb.enabled && mb.m_awoken && mb.gameObject.activeInHierarchy).ToArray();
         }
 
         private static void Send(string message)
@@ -128,7 +133,7 @@ namespace UnityEngine
                     if (mb.m_started || mb.m_destroyed || !mb.isActiveAndEnabled) continue;
                     mb.m_started = true;
                     any = true;
-                    Messages.Call(mb, "Start", null, false);
+                    Messages.Call(mb, "Start", null, true);
                 }
             }
         }
@@ -171,7 +176,7 @@ namespace UnityEngine
 
         private static void RunInvokes()
         {
-            foreach (var mb in AllGameObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>().ToArray()).ToArray())
+            foreach (var mb in Behaviours())
             {
                 foreach (var call in mb.m_invokes.ToArray())
                 {
@@ -184,7 +189,7 @@ namespace UnityEngine
 
         private static void RunCoroutines()
         {
-            foreach (var mb in AllGameObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>().ToArray()).ToArray())
+            foreach (var mb in Behaviours())
                 foreach (var c in mb.m_coroutines.ToArray())
                     if (!c.m_done && !mb.m_destroyed && c.Ready) c.Step();
         }

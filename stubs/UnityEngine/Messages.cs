@@ -31,14 +31,14 @@ namespace UnityEngine
             return result;
         }
 
-        internal static bool CallPlain(object target, string name) { return Call(target, name, null, false); }
-
-        internal static bool Call(object target, string name, object value, bool allowArgument)
+        /// <summary>Calls the named method; when it returns an IEnumerator and <paramref name="startsCoroutine"/>
+        /// is set (Start, SendMessage), that runs as a coroutine of the target.</summary>
+        internal static bool Call(object target, string name, object value, bool startsCoroutine)
         {
-            return Call(target, name, value, allowArgument, out _);
+            return Call(target, name, value, startsCoroutine, out _);
         }
 
-        private static bool Call(object target, string name, object value, bool allowArgument, out object result)
+        private static bool Call(object target, string name, object value, bool startsCoroutine, out object result)
         {
             result = null;
             var methods = Find(target.GetType(), name);
@@ -54,7 +54,7 @@ namespace UnityEngine
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
-            if (result is System.Collections.IEnumerator routine && (name == "Start" || allowArgument) && target is MonoBehaviour mb && mb.gameObject.activeInHierarchy)
+            if (result is System.Collections.IEnumerator routine && startsCoroutine && target is MonoBehaviour mb && mb.gameObject.activeInHierarchy)
                 mb.StartCoroutine(routine);
             return true;
         }
