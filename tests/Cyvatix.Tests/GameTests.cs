@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Cyvatix.WebServices;
 using GooglePlayGames;
 using OnePF;
@@ -43,12 +42,9 @@ namespace Cyvatix.Tests
         private Transform Find(string path) { return m_scene.transform.Find("Canvas/ShopPanel/" + path); }
         private string Text(string path) { return Find(path).GetComponent<Text>().text; }
 
-        /// <summary>The store's answer that its stand-in never gives: made here, in the tests alone.</summary>
         private static void StoreAnswersPaid(string alias)
         {
-            var handlers = (Action<Purchase>)typeof(OpenIABEventManager)
-                .GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            handlers(new Purchase("com.cyvatix.fish." + alias.ToLowerInvariant()));
+            OpenIABTests.StoreAnswersPaid("com.cyvatix.fish." + alias.ToLowerInvariant());
             EngineHost.Frame();
         }
 

@@ -137,7 +137,7 @@ namespace Cyvatix.Tests
         }
 
         /// <summary>The store's answer that this stand-in never gives: made here, in the tests alone.</summary>
-        private static void StoreAnswersPaid(string sku)
+        internal static void StoreAnswersPaid(string sku)
         {
             var handlers = (Action<Purchase>)typeof(OpenIABEventManager)
                 .GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
