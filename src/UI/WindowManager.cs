@@ -239,6 +239,7 @@ namespace Cyvatix.UI
 		public void UpdateWindowsList()
 		{
 			this.windows = new List<WindowBase>(this.GetComponentsInChildren<WindowBase>());
+			this.windowsStates.RemoveAll(state => state.window == null);
 			this.isWindowRegistrationComplete = true;
 		}
 

@@ -277,5 +277,24 @@ namespace Cyvatix.Tests
             Assert.Single(Object.FindObjectsOfType<WindowSingleton>());
             Assert.Same(popup, manager.OpenWindows.Single());
         }
+
+        [Fact]
+        public void ModalOverAKeptWindowTakesItsInputAndGivesItBackAfterTheSceneComesBack()
+        {
+            EngineHost.RegisterScene("Lobby", () => Scene(false, new[] { "Hud" }, "Hud", "Settings").transform.Find("Hud").gameObject.AddComponent<WindowSingleton>());
+            EngineHost.RegisterScene("Arena", () => Scene("Hud").transform.Find("Hud").gameObject.AddComponent<WindowSingleton>());
+            EngineHost.LoadScene("Lobby");
+            EngineHost.Frame();
+            var hud = WindowManager.Instance.GetWindow("Hud");
+            EngineHost.LoadScene("Arena");
+            EngineHost.LoadScene("Lobby");
+            var manager = WindowManager.Instance;
+
+            Assert.True(manager.OpenModalWindow("Settings"));
+            Assert.False(hud.DoCheckInput);
+            Assert.True(manager.CloseWindow("Settings"));
+            Assert.True(hud.DoCheckInput);
+            Assert.Same(hud, manager.GetWindow("Hud"));
+        }
     }
 }
