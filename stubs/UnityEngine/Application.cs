@@ -124,19 +124,19 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float time { get { return isPlaying ? (float)(Time.m_time - m_startTime) % Math.Max(clip.length, 1e-6f) : 0f; } }
+        public float time { get { return isPlaying ? (float)(AudioListener.PlayTime - m_startTime) % Math.Max(clip.length, 1e-6f) : 0f; } }
 
-        /// <summary>True from Play until the clip's length has passed in simulated time (always, when looping).</summary>
+        /// <summary>True from Play until the clip's length has been played in simulated time (always, when looping).</summary>
         public bool isPlaying
         {
             get
             {
                 if (double.IsNaN(m_startTime) || m_clip == null || AudioListener.pause) return false;
-                return loop || Time.m_time - m_startTime < m_clip.length - 1e-6;
+                return loop || AudioListener.PlayTime - m_startTime < m_clip.length - 1e-6;
             }
         }
 
-        public void Play() { m_startTime = Time.m_time; }
+        public void Play() { m_startTime = AudioListener.PlayTime; }
         public void Stop() { m_startTime = double.NaN; }
         public void Pause() { m_startTime = double.NaN; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
@@ -144,7 +144,23 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        public static bool pause { get; set; }
+        private static bool s_pause;
+        private static double s_pausedAt, s_pausedTotal;
+
+        /// <summary>Pauses every playing source; each resumes where it left off.</summary>
+        public static bool pause
+        {
+            get { return s_pause; }
+            set
+            {
+                if (value == s_pause) return;
+                s_pause = value;
+                if (value) s_pausedAt = Time.m_time; else s_pausedTotal += Time.m_time - s_pausedAt;
+            }
+        }
+
+        /// <summary>The simulated time that has passed while the listener was not paused.</summary>
+        internal static double PlayTime { get { return (s_pause ? s_pausedAt : Time.m_time) - s_pausedTotal; } }
         public static float volume { get; set; } = 1f;
     }
 

@@ -49,6 +49,25 @@ namespace Cyvatix.Tests
             Assert.Equal(doLoop, sound.AudioSource.isPlaying);
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SoundAndPlaylist_PausedWithTheListener_ResumeWhereTheyLeftOff(bool playlist)
+        {
+            var sound = playlist ? (SoundBase)NewSound<Playlist>(false, Clip("A", 0.5f), Clip("B", 1f)) : NewSound<Sound>(false, Clip("A", 0.5f));
+            var events = Record(sound);
+            sound.Play();
+            EngineHost.Run(0.2f);
+            AudioListener.pause = true;
+            EngineHost.Run(1f);
+            AudioListener.pause = false;
+
+            EngineHost.Run(0.25f);
+            Assert.Empty(events);
+            EngineHost.Run(0.1f);
+            Assert.Equal(playlist ? new[] { "A" } : new[] { "A", "all" }, events);
+        }
+
         [Fact]
         public void Sound_WithoutClip_DoesNotPlay()
         {
