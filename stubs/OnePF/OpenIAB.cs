@@ -2,8 +2,8 @@
 // takes payment. init connects when the options name a known store; queryInventory answers the
 // SKUs asked for from a catalog file (a JSON array of {"sku","title","description","price"}) at
 // CatalogPath, which the host sets (by default OpenIABCatalog.json in the Resources folder); the
-// user owns nothing; purchaseProduct always fails as unpaid. Consuming a purchase grants nothing
-// and succeeds while connected. Answers come at once through OpenIABEventManager's events.
+// user owns nothing; purchaseProduct always fails as unpaid, and consumeProduct fails as for an
+// item not owned. Answers come at once through OpenIABEventManager's events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,7 +98,7 @@ namespace OnePF
                 OpenIABEventManager.ConsumePurchaseFailed(purchase == null ? "No purchase to consume." : "Billing service is not connected.");
                 return;
             }
-            OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
+            OpenIABEventManager.ConsumePurchaseFailed("Item not owned: " + purchase.Sku + ".");
         }
 
         private static List<SkuDetails> ReadCatalog()

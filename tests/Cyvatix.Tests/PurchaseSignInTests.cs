@@ -137,10 +137,12 @@ namespace Cyvatix.Tests
         }
 
         /// <summary>The store's answer that this stand-in never gives: made here, in the tests alone.</summary>
-        internal static void StoreAnswersPaid(string sku)
+        internal static void StoreAnswersPaid(string sku) { StoreAnswers("purchaseSucceededEvent", sku); }
+
+        private static void StoreAnswers(string storeEvent, string sku)
         {
             var handlers = (Action<Purchase>)typeof(OpenIABEventManager)
-                .GetField("purchaseSucceededEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                .GetField(storeEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             handlers(new Purchase(sku));
         }
 
@@ -242,7 +244,7 @@ namespace Cyvatix.Tests
         }
 
         [Fact]
-        public void PaidPurchaseMarksBoughtUnlocksInsideAndConsumesConsumable()
+        public void PaidPurchaseMarksBoughtUnlocksInsideAndConsumesConsumableTheStoreOwns()
         {
             var wrapper = StartStore();
             wrapper.RequestProducts();
@@ -256,9 +258,12 @@ namespace Cyvatix.Tests
             Assert.True(Product(wrapper, "Extra").IsBought);
             Assert.False(wrapper.IsWaitingResponse);
 
+            // The store stand-in owns nothing, so it refuses to consume a purchase paid here.
             StoreAnswersPaid("com.game.coins");
-            Assert.Contains(Logs, l => l.Contains("com.game.coins сброшен"));
+            Assert.Contains(Logs, l => l.Contains("Item not owned: com.game.coins"));
             Assert.False(wrapper.IsWaitingResponse);
+            StoreAnswers("consumePurchaseSucceededEvent", "com.game.coins");
+            Assert.Contains(Logs, l => l.Contains("com.game.coins сброшен"));
 
             // A bought permanent product answers true at once, without the store.
             Logs.Clear();
