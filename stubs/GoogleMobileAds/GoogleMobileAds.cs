@@ -71,7 +71,6 @@ namespace GoogleMobileAds.Api
                 message => AdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = message }));
         }
 
-        public void Show() { m_hidden = false; }
         public void Hide() { m_hidden = true; }
         public void Destroy() { m_request.Cancel(); }
 

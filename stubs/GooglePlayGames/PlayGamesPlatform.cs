@@ -108,7 +108,6 @@ namespace GooglePlayGames
 
         private sealed class LocalUser : ILocalUser
         {
-            public string id { get { return "local"; } }
             public string userName { get { return Environment.UserName; } }
             public bool authenticated { get; set; }
         }

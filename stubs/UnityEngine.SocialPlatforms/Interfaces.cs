@@ -9,15 +9,12 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILocalUser
     {
-        string id { get; }
         string userName { get; }
-        bool authenticated { get; }
     }
 
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
         bool completed { get; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -20,18 +19,11 @@ namespace UnityEngine
     {
         private Keyframe[] m_keys;
 
-        public AnimationCurve() : this(new Keyframe[0]) { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        /// <summary>A copy of the keys, in time order.</summary>
-        public Keyframe[] keys
+        /// <summary>Keeps a copy of the keys, in time order.</summary>
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get { return (Keyframe[])m_keys.Clone(); }
-            set
-            {
-                m_keys = (Keyframe[])(value ?? new Keyframe[0]).Clone();
-                Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            m_keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
+            Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         /// <summary>A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>

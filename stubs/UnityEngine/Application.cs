@@ -11,10 +11,10 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WP8Player = 26, BlackBerryPlayer = 28, PSP2 = 22
+        LinuxPlayer = 13, WSAPlayerX86 = 18, WP8Player = 26, BlackBerryPlayer = 28, PSP2 = 22
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -32,18 +32,9 @@ namespace UnityEngine
             }
             set { s_persistentDataPath = value; }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string bundleIdentifier { get; set; } = "com.cyvatix.game";
-        public static string productName { get; set; } = "Cyvatix";
-        public static string version { get; set; } = "1.0";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isLoadingLevel { get; internal set; }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
 
         private static RuntimePlatform DefaultPlatform()
         {
@@ -59,8 +50,6 @@ namespace UnityEngine
             isLoadingLevel = false;
         }
     }
-
-    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 
     public struct Resolution
     {
@@ -81,7 +70,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log }
 
     public static class Debug
     {
@@ -92,15 +81,8 @@ namespace UnityEngine
         public static event Action<string, LogType> logged;
 
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void Break() { Write(LogType.Log, "Debug.Break"); }
 
         private static void Write(LogType type, object message)
@@ -120,26 +102,19 @@ namespace UnityEngine
 
         public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float time { get { return isPlaying ? (float)(AudioListener.PlayTime - m_startTime) % Math.Max(clip.length, 1e-6f) : 0f; } }
 
-        /// <summary>True from Play until the clip's length has been played in simulated time (always, when looping).</summary>
+        /// <summary>True from Play until the clip's length has been played in simulated time.</summary>
         public bool isPlaying
         {
             get
             {
                 if (double.IsNaN(m_startTime) || m_clip == null || AudioListener.pause) return false;
-                return loop || AudioListener.PlayTime - m_startTime < m_clip.length - 1e-6;
+                return AudioListener.PlayTime - m_startTime < m_clip.length - 1e-6;
             }
         }
 
         public void Play() { m_startTime = AudioListener.PlayTime; }
         public void Stop() { m_startTime = double.NaN; }
-        public void Pause() { m_startTime = double.NaN; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public static class AudioListener
@@ -161,19 +136,17 @@ namespace UnityEngine
 
         /// <summary>The simulated time that has passed while the listener was not paused.</summary>
         internal static double PlayTime { get { return (s_pause ? s_pausedAt : Time.m_time) - s_pausedTotal; } }
-        public static float volume { get; set; } = 1f;
     }
 
     /// <summary>
     /// There is no Java VM here: only java/util/Locale's getDefault().toString() is answered, from
     /// the host's current culture; anything else throws as on a machine without one.
     /// </summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string m_className;
         internal readonly object m_value;
         internal AndroidJavaObject(string className, object value) { m_className = className; m_value = value; }
-        public AndroidJavaObject(string className, params object[] args) { throw NoVm(className); }
 
         public T Call<T>(string methodName, params object[] args)
         {
@@ -181,7 +154,6 @@ namespace UnityEngine
                 return (T)(object)culture.Name.Replace('-', '_');
             throw NoVm(m_className + "." + methodName);
         }
-        public void Call(string methodName, params object[] args) { throw NoVm(m_className + "." + methodName); }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
@@ -190,7 +162,6 @@ namespace UnityEngine
             throw NoVm(m_className + "." + methodName);
         }
 
-        public void Dispose() { }
         internal static Exception NoVm(string what) { return new InvalidOperationException("JNI: no Java VM to call " + what); }
     }
 

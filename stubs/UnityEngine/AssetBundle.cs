@@ -47,7 +47,7 @@ namespace UnityEngine
         /// <summary>The asset whose path, file name, or file name without extension is <paramref name="name"/> (any case).</summary>
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public Object LoadAsset(string name, Type type)
+        private Object LoadAsset(string name, Type type)
         {
             return Assets(type, e => string.Equals(e, name, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase)
@@ -56,14 +56,14 @@ namespace UnityEngine
 
         public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
         public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-        public Object[] LoadAllAssets(Type type) { return Assets(type, e => true).ToArray(); }
+        private Object[] LoadAllAssets(Type type) { return Assets(type, e => true).ToArray(); }
 
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var asset = LoadAsset(name, type); return new AssetBundleRequest(asset == null ? new Object[0] : new[] { asset }); }
+        private AssetBundleRequest LoadAssetAsync(string name, Type type) { var asset = LoadAsset(name, type); return new AssetBundleRequest(asset == null ? new Object[0] : new[] { asset }); }
         public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
         public AssetBundleRequest LoadAllAssetsAsync<T>() { return LoadAllAssetsAsync(typeof(T)); }
-        public AssetBundleRequest LoadAllAssetsAsync(Type type) { return new AssetBundleRequest(LoadAllAssets(type)); }
+        private AssetBundleRequest LoadAllAssetsAsync(Type type) { return new AssetBundleRequest(LoadAllAssets(type)); }
 
         /// <summary>Frees the bundle; with <paramref name="unloadAllLoadedObjects"/> the assets loaded from it are destroyed too.</summary>
         public void Unload(bool unloadAllLoadedObjects)

@@ -21,29 +21,19 @@ namespace UnityEngine
     {
         internal byte[] m_bytes = new byte[0];
         public TextAsset() { }
-        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty); }
         public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
-        public byte[] bytes { get { return m_bytes; } }
     }
-
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>A blank placeholder: it keeps the size of the picture and no pixels.</summary>
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 
         /// <summary>Reads the width and height from a PNG or JPEG header; false when the data is neither.</summary>
         public bool LoadImage(byte[] data)
@@ -53,7 +43,6 @@ namespace UnityEngine
             width = size.Value.w; height = size.Value.h;
             return true;
         }
-        public void Apply() { }
     }
 
     internal static class ImageHeader
@@ -87,19 +76,11 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : string.Empty };
         }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 
     /// <summary>A blank sound placeholder: it keeps its length, channels and frequency, and no samples.</summary>

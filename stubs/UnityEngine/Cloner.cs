@@ -52,7 +52,7 @@ namespace UnityEngine
 
         private static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
-            var clone = new GameObject(source.name) { tag = source.tag, layer = source.layer, hideFlags = source.hideFlags };
+            var clone = new GameObject(source.name) { hideFlags = source.hideFlags };
             clone.m_activeSelf = false;
             map[source] = clone;
             foreach (var c in source.m_components)

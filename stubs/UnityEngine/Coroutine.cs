@@ -35,16 +35,10 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public class AsyncOperation : YieldInstruction
     {
         internal Func<bool> m_isDone = () => true;
         public bool isDone { get { return m_isDone(); } }
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         internal override bool KeepWaiting { get { return !isDone; } }
     }
 

@@ -207,20 +207,16 @@ namespace UnityEngine
         // ---------------------------------------------------------------- scenes
 
         private static readonly List<(string name, Action build)> s_scenes = new List<(string, Action)>();
-        private static (int index, bool additive)? s_pendingLoad;
-
-        /// <summary>The build index of the scene loaded last (-1 before any load).</summary>
-        public static int ActiveScene { get; private set; } = -1;
+        private static int? s_pendingLoad;
 
         /// <summary>Registers the code that builds a scene's objects; the build index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { s_scenes.Add((name, build)); }
 
         internal static int SceneIndex(string name) { return s_scenes.FindIndex(s => s.name == name); }
-        internal static string SceneName(int index) { return index >= 0 && index < s_scenes.Count ? s_scenes[index].name : null; }
 
-        internal static void RequestLoad(int index, bool additive)
+        internal static void RequestLoad(int index)
         {
-            s_pendingLoad = (index, additive);
+            s_pendingLoad = index;
             Application.isLoadingLevel = true;
         }
 
@@ -233,19 +229,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Carries out a requested load: the root objects not kept by DontDestroyOnLoad are destroyed
-        /// with their children (Single mode), the scene is built, and OnLevelWasLoaded(buildIndex) goes
+        /// with their children, the scene is built, and OnLevelWasLoaded(buildIndex) goes
         /// to every running script, the kept ones first. Application.isLoadingLevel was true since the request.
         /// </summary>
         private static void RunSceneLoad()
         {
             if (s_pendingLoad == null) return;
-            var (index, additive) = s_pendingLoad.Value;
+            int index = s_pendingLoad.Value;
             s_pendingLoad = null;
-            if (!additive)
-            {
-                foreach (var go in AllGameObjects().Where(g => g.transform.parent == null && !g.m_dontDestroyOnLoad).ToArray()) DestroyNow(go);
-                ActiveScene = index;
-            }
+            foreach (var go in AllGameObjects().Where(g => g.transform.parent == null && !g.m_dontDestroyOnLoad).ToArray()) DestroyNow(go);
             s_scenes[index].build();
             Application.isLoadingLevel = false;
             foreach (var mb in Running())
@@ -262,7 +254,6 @@ namespace UnityEngine
             s_pendingDestroy.Clear();
             s_scenes.Clear();
             s_pendingLoad = null;
-            ActiveScene = -1;
             Time.Reset();
             Resources.ClearCache();
             Application.Reset();

@@ -35,7 +35,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -44,9 +43,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(LoadFile).Where(a => a != null && systemTypeInstance.IsInstanceOfType(a)).ToArray();
         }
-
-        public static void UnloadAsset(Object assetToUnload) { foreach (var k in s_cache.Where(p => p.Value == assetToUnload).Select(p => p.Key).ToArray()) s_cache.Remove(k); }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         private static Object LoadFile(string file)
         {

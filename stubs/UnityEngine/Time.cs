@@ -9,15 +9,8 @@ namespace UnityEngine
         private static float s_deltaTime = 0.02f;
 
         public static float time { get { return m_inFixedStep ? (float)m_fixedTime : (float)m_time; } }
-        public static float unscaledTime { get { return (float)m_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)m_unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return (float)(m_time - m_levelLoadTime); } }
-        internal static double m_levelLoadTime;
-        public static float fixedTime { get { return (float)m_fixedTime; } }
         public static float deltaTime { get { return m_inFixedStep ? fixedDeltaTime : s_deltaTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return s_deltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float timeScale { get; set; } = 1.0f;
         public static int frameCount { get; internal set; }
 
@@ -26,7 +19,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            m_time = m_unscaledTime = m_fixedTime = m_levelLoadTime = 0;
+            m_time = m_unscaledTime = m_fixedTime = 0;
             m_inFixedStep = false;
             s_deltaTime = 0.02f;
             fixedDeltaTime = 0.02f;

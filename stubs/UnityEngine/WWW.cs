@@ -44,8 +44,7 @@ namespace UnityEngine
         public float progress { get { return m_done ? 1f : m_total > 0 ? (float)Interlocked.Read(ref m_received) / m_total : 0f; } }
         /// <summary>Null while loading and after a success; the reason after a failure.</summary>
         public string error { get { return m_done ? m_error : null; } }
-        public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return m_done ? System.Text.Encoding.UTF8.GetString(m_bytes) : string.Empty; } }
 
         /// <summary>A new placeholder texture of the image's size (8 x 8 when the data is no image).</summary>
         public Texture2D texture
