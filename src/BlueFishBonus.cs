@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The blue fish bonus: it collects points for the player while it is active.
+/// Marks an active blue fish bonus in the bonus bar; the shop adds it through Bonuses when blue
+/// fish time is bought and none is there yet.
 /// </summary>
 public class BlueFishBonus : MonoBehaviour
 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The green fish bonus: it lets the player pass through obstacles while it is active.
+/// Marks an active green fish bonus in the bonus bar; the shop adds it through Bonuses when green
+/// fish time is bought and none is there yet.
 /// </summary>
 public class GreenFishBonus : MonoBehaviour
 {

@@ -1,12 +1,12 @@
+/*
+ * The form factors of a device's screen, from small to large, that InfoDevice picks from the settings.
+ */
 namespace Cyvatix.Adaptation
 {
-	/// <summary>
-	/// Form factors of a device's screen.
-	/// </summary>
-	public enum FormFactorTypes
-	{
-		SMALL,
-		MEDIUM,
-		LARGE
-	}
+    public enum FormFactorTypes
+    {
+        SMALL,
+        MEDIUM,
+        LARGE
+    }
 }
