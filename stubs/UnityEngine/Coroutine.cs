@@ -45,7 +45,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
         private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         private object m_waitFor;
         private readonly Coroutine m_parent;
@@ -54,7 +53,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, Coroutine parent)
         {
-            m_owner = owner; m_root = routine; m_parent = parent;
+            m_owner = owner; m_parent = parent;
             m_stack.Push(routine);
         }
 
