@@ -390,16 +390,21 @@ namespace Cyvatix.Core
 				}
 
 				// An alias already held from an earlier download keeps its old bundle; this one
-				// gets only a warning and no OnBundleDownloaded call.
+				// is unloaded with a warning and no OnBundleDownloaded call.
 				if ( m_assetBase.ContainsKey( l_key ) )
 				{
 					Log.Warning( "Бандл с псевдонимом {0} уже присутствует в списке загруженных.", l_key );
+					l_bundle.Unload( false );
 					continue;
 				}
 
 				m_assetBase.Add( l_key, l_bundle );
 				OnBundleDownloaded.Invoke( l_www.url, l_key, true );
 			}
+
+			// The bundles stay loaded when their downloads are let go.
+			foreach ( var l_www in wwwList.Values )
+				l_www.Dispose();
 
 			// Raised once per DownloadBundleAssets call that started downloads, whatever the
 			// individual results.

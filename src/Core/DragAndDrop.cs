@@ -93,13 +93,16 @@ namespace Cyvatix.Core
 
 		private Vector3 GetWorldPoint( PointerEventData data )
 		{
-			// The screen position has a z of 0, which ScreenToWorldPoint treats as zero distance
-			// from the camera.
+			// The pointer is put at the object's depth in front of the camera, so that a
+			// perspective camera maps it onto the plane the object moves in.
 			Vector3 l_pointerPosition = data.position;
 			Camera l_camera = data.pressEventCamera;
 
 			if ( l_camera != null )
+			{
+				l_pointerPosition.z = Vector3.Dot( transform.position - l_camera.transform.position, l_camera.transform.forward );
 				return l_camera.ScreenToWorldPoint( l_pointerPosition );
+			}
 
 			return Vector3.zero;
 		}

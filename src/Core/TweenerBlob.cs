@@ -53,15 +53,16 @@ namespace Cyvatix.Core
 				return result;
 			}
 			
-			if (this.m_frequency == 0.0f)
+			float frequency = this.m_frequency;
+			if (frequency == 0.0f)
 			{
-				// This avoids dividing by zero, and the replacement is written back to the field.
-				this.m_frequency = 0.0001f;
+				// Zero means one wobble over the whole tween: the timer runs from 0 to 1.
+				frequency = this.m_duration;
 			}
 
 			// For example, with duration 1, frequency 0.5 and percent 0.25: timer is 0.5, the sine
 			// is 1, and the scale is 1 + 0.75 × amplitude.
-			float timer = this.m_duration / this.m_frequency * percent;
+			float timer = this.m_duration / frequency * percent;
 			float amp = this.m_amplitude * (1f - percent);
 			float scale = 1 + Mathf.Sin(Mathf.PI * timer) * amp;
 

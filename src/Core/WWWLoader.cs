@@ -35,7 +35,7 @@ namespace Cyvatix.Core
 			}
 
 			string result = www.text;
-			
+			www.Dispose();
 			return result;
 		}
 
@@ -51,7 +51,7 @@ namespace Cyvatix.Core
 			}
 
 			Texture2D result = www.texture;
-
+			www.Dispose();
 			return result;
 		}
 		/// <summary>
@@ -82,7 +82,7 @@ namespace Cyvatix.Core
 			}
 
 			AudioClip result = www.audioClip;
-			
+			www.Dispose();
 			return result;
 		}
 
@@ -105,6 +105,8 @@ namespace Cyvatix.Core
 		{
 			if (sprite != null)
 			{
+				// The texture was made for this sprite by LoadSprite, so it goes with it.
+				UnityEngine.Object.Destroy(sprite.texture);
 				UnityEngine.Object.Destroy(sprite);
 			}
 		}

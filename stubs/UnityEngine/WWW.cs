@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private static readonly ConcurrentDictionary<(string, int), byte[]> s_cache = new ConcurrentDictionary<(string, int), byte[]>();
@@ -73,6 +73,9 @@ namespace UnityEngine
                 return m_assetBundle;
             }
         }
+
+        /// <summary>Lets go of the data; what was already made from it stays.</summary>
+        public void Dispose() { m_bytes = new byte[0]; }
 
         private void ReadFile()
         {

@@ -215,11 +215,14 @@ namespace Cyvatix.Tests
         {
             var plain = new GameObject("Plain");
             var blob = new GameObject("Blob");
+            var once = new GameObject("Once");
             Tween<TweenerScale>(plain, 1f);
             var wobble = Tween<TweenerBlob>(blob, 1f);
             wobble.Amplitude = 0.5f;
             wobble.Frequency = 0.5f;
-            foreach (var tween in new TweenerScale[] { plain.GetComponent<TweenerScale>(), wobble })
+            var wobbleOnce = Tween<TweenerBlob>(once, 1f);
+            wobbleOnce.Amplitude = 0.5f; // frequency 0: one wobble over the tween
+            foreach (var tween in new TweenerScale[] { plain.GetComponent<TweenerScale>(), wobble, wobbleOnce })
             {
                 tween.StartScale = Vector3.one;
                 tween.EndScale = new Vector3(3, 3, 3);
@@ -228,6 +231,7 @@ namespace Cyvatix.Tests
             EngineHost.Run(0.26f);
             Near(1.52f, plain.transform.localScale.x);
             Near(1.52f * 1.37f, blob.transform.localScale.x);
+            Near(1.52f * 1.27f, once.transform.localScale.x);
 
             EngineHost.Run(1f);
             Near(new Vector3(3, 3, 3), plain.transform.localScale);
@@ -539,11 +543,13 @@ namespace Cyvatix.Tests
             Assert.True(texture == null && sprite == null && clip == null);
         }
 
-        [Fact]
-        public void DragAndDrop_MovesTheObjectWithThePointer_KeepingThePressOffset()
+        [Theory]
+        [InlineData(true, 0.01f)]
+        [InlineData(false, 0.016038f)] // 10 units in front of a 60 degree view: 2 × 10 × tan 30° over 720 pixels
+        public void DragAndDrop_MovesTheObjectWithThePointer_KeepingThePressOffset(bool orthographic, float unitsPerPixel)
         {
             var camera = new GameObject("Camera").AddComponent<Camera>();
-            camera.orthographic = true;
+            camera.orthographic = orthographic;
             camera.orthographicSize = 3.6f; // 100 pixels a unit on the 720 pixel high screen
             camera.transform.position = new Vector3(0, 0, -10);
             var piece = new GameObject("Piece");
@@ -559,7 +565,7 @@ namespace Cyvatix.Tests
             Assert.Same(piece, taken);
             data.position = new Vector2(990, 260);
             ExecuteEvents.Execute(piece, data, ExecuteEvents.dragHandler);
-            Near(new Vector3(3, -1, 0), piece.transform.position);
+            Near(new Vector3(1 + 200 * unitsPerPixel, 1 - 200 * unitsPerPixel, 0), piece.transform.position);
             Assert.Null(dropped);
             ExecuteEvents.Execute(piece, data, ExecuteEvents.endDragHandler);
             Assert.Same(piece, dropped);
