@@ -99,7 +99,7 @@ namespace Cyvatix.Events
             /// <summary>
             /// Dispatches on the exact, case-sensitive action name. Every handler uses only
             /// WrapperTypes[0], so an action with an empty wrapper list is logged and passed
-            /// straight to OnEndAction, and the chain goes on.
+            /// straight to OnEndAction, and the chain goes on; so is an action of an unknown name.
             /// </summary>
             private void OnStartAction(EventSettings.Action action)
             {
@@ -129,6 +129,10 @@ namespace Cyvatix.Events
                         break;
                     case "LogEvent":
                         OnStartLogEventAction(action);
+                        break;
+                    default:
+                        Log.Error("Действие '{0}' события '{1}' неизвестно.", action.Name, Event.Name);
+                        OnEndAction(action);
                         break;
                 }
             }

@@ -316,6 +316,7 @@ namespace Cyvatix.Tests
 				Act("ShowBanner", "top", WrapperType.AD_MOB, WrapperType.DUMMY),
 				Act("LoadInterstitial", "inter", WrapperType.AD_MOB, WrapperType.UNITY_ADS),
 				Act("ShowInterstitial", "inter", WrapperType.AD_MOB),
+				Act("hideBanner", "top", WrapperType.AD_MOB),
 				Act("HideBanner", "top", WrapperType.AD_MOB)));
 
 			bool? result = null;
@@ -330,7 +331,9 @@ namespace Cyvatix.Tests
 			EngineHost.Run(0.1f);
 			Assert.True(result);
 			Assert.False(EventManager.Instance.IsEventStarted("level"));
-			// The interstitial was loaded, then shown (so no longer loaded), then the banner hidden.
+			// The interstitial was loaded, then shown (so no longer loaded), the unknown action
+			// skipped with an error, then the banner hidden.
+			Assert.Contains(Logs, l => l.StartsWith("Error") && l.Contains("'hideBanner'"));
 			Assert.False(AdMobWrapper.Instance.IsInterstitialLoaded("inter"));
 			Assert.False(AdMobWrapper.Instance.IsBannerShowed("top"));
 		}
