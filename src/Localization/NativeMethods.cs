@@ -26,9 +26,11 @@ namespace Cyvatix.Localization
 		{
 			// The language comes from the default Java Locale string, such as "en_US", so this
 			// only works where the Android Java bridge exists.
-			AndroidJavaClass jc = new AndroidJavaClass ("java/util/Locale");
-			AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject> ("getDefault");
-			return jo.Call<string> ("toString");
+			using (AndroidJavaClass jc = new AndroidJavaClass ("java/util/Locale"))
+			using (AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject> ("getDefault"))
+			{
+				return jo.Call<string> ("toString");
+			}
 		}
 	}
 }

@@ -1,7 +1,7 @@
 /*
  * Base component that holds a lookup key and refreshes its shown value through the overridable
  * UpdateValue: once in Awake, whenever KeyName changes, and on every language change raised by the
- * shared LocalizationManager.
+ * shared LocalizationManager until it is destroyed.
  */
 namespace Cyvatix.Localization
 {
@@ -49,6 +49,15 @@ namespace Cyvatix.Localization
         {
             UpdateValue();
             SingletonGlobal<LocalizationManager>.Instance.OnChangeLanguage.AddListener(HandleChangeLanguage);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            // The manager may be gone already when the scene closes.
+            if (SingletonGlobal<LocalizationManager>.IsInit)
+            {
+                SingletonGlobal<LocalizationManager>.Instance.OnChangeLanguage.RemoveListener(HandleChangeLanguage);
+            }
         }
 
         #endregion

@@ -15,6 +15,11 @@ namespace Cyvatix.Localization
 		private UnityEngine.UI.Image m_image = null;
 
 		/// <summary>
+		/// The sprite made by the last update; a sprite set in the inspector is not this one.
+		/// </summary>
+		private Sprite m_sprite = null;
+
+		/// <summary>
 		/// Awake function.
 		/// </summary>
 		protected override void Awake()
@@ -45,11 +50,11 @@ namespace Cyvatix.Localization
 			{
 				return false;
 			}
-			// The previous sprite is destroyed first, since each update creates a new one and old
-			// ones would pile up.
-			UnityEngine.Object.DestroyImmediate (m_image.sprite);
+			// The sprite made by the previous update is destroyed first, since each update creates
+			// a new one and old ones would pile up.
+			UnityEngine.Object.DestroyImmediate (m_sprite);
 			// The sprite covers the full texture with its pivot at the centre.
-			m_image.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), Vector2.one * 0.5f);
+			m_image.sprite = m_sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), Vector2.one * 0.5f);
 
 			return m_image.sprite != null;
 		}

@@ -142,7 +142,7 @@ namespace UnityEngine
     /// There is no Java VM here: only java/util/Locale's getDefault().toString() is answered, from
     /// the host's current culture; anything else throws as on a machine without one.
     /// </summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string m_className;
         internal readonly object m_value;
@@ -161,6 +161,9 @@ namespace UnityEngine
                 return (T)(object)new AndroidJavaObject("java/util/Locale", (object)CultureInfo.CurrentCulture);
             throw NoVm(m_className + "." + methodName);
         }
+
+        /// <summary>No Java reference is held here, so there is nothing to let go.</summary>
+        public void Dispose() { }
 
         internal static Exception NoVm(string what) { return new InvalidOperationException("JNI: no Java VM to call " + what); }
     }

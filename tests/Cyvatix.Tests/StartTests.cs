@@ -196,16 +196,24 @@ namespace Cyvatix.Tests
             var texture = go.AddComponent<Cyvatix.Localization.Texture>();
             var source = go.AddComponent<AudioSource>();
             var sound = go.AddComponent<Cyvatix.Localization.Sound>();
+            var shared = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.one * 0.5f);
+            image.sprite = shared; // set in the inspector from a project asset
+            var gone = new GameObject("Gone");
+            var goneLabel = gone.AddComponent<UnityEngine.UI.Text>();
+            gone.AddComponent<Cyvatix.Localization.Text>().KeyName = "hello";
+            Object.DestroyImmediate(gone.GetComponent<Cyvatix.Localization.Text>());
 
             text.KeyName = "hello";
             texture.KeyName = "flag";
             sound.KeyName = "greeting";
             Assert.Equal("Hello", label.text);
             Assert.Equal("flag_en", image.sprite.texture.name);
+            Assert.False(shared == null);
             Assert.Equal("hello_en", source.clip.name);
 
             manager.CurrentLanguage = "ru_RU";
             Assert.Equal("Привет", label.text);
+            Assert.Equal("Hello", goneLabel.text); // its localized component was destroyed
             Assert.Equal("flag_ru", image.sprite.texture.name);
             Assert.Equal("hello_ru", source.clip.name);
         }
