@@ -160,8 +160,14 @@ namespace Cyvatix.Profiles
 			}
 			ManagerConverter managerConverter = new ManagerConverter();
 			// ManagerConverter reads into this manager, which is passed as the existing value.
-			managerConverter.ReadJson(reader, GetType(), this, new Newtonsoft.Json.JsonSerializer());
-			reader.Close();
+			try
+			{
+				managerConverter.ReadJson(reader, GetType(), this, new Newtonsoft.Json.JsonSerializer());
+			}
+			finally
+			{
+				reader.Close();
+			}
 			return true;
 		}
 
@@ -340,12 +346,11 @@ namespace Cyvatix.Profiles
 
 		private string GetSavePath()
 		{
-			string bundleIdentifier = Application.bundleIdentifier;
-			// The same fixed path is built on every platform.
-			string text = "/data/data/" + bundleIdentifier + "/files/";
+			// The app's own data folder on the running platform.
+			string text = Application.persistentDataPath + "/";
 			if (IsDebug())
 			{
-				// Debug example: with bundle id "a.b" and version 2, the path
+				// Debug example: with data folder "/data/data/a.b/files" and version 2, the path
 				// "/data/data/a.b/files/" becomes "/data/data/a.b/files_d2/".
 				text = text.Remove(text.Length - 1) + "_d" + Version + "/";
 			}
@@ -409,8 +414,14 @@ namespace Cyvatix.Profiles
 				return SaveProfile(thatProfile);
 			}
 			// The data is read into the existing Profile object rather than into a new one.
-			new Converter().ReadJson(jsonReader, thatProfile.GetType(), thatProfile, new Newtonsoft.Json.JsonSerializer());
-			jsonReader.Close();
+			try
+			{
+				new Converter().ReadJson(jsonReader, thatProfile.GetType(), thatProfile, new Newtonsoft.Json.JsonSerializer());
+			}
+			finally
+			{
+				jsonReader.Close();
+			}
 			return true;
 		}
 
@@ -470,8 +481,15 @@ namespace Cyvatix.Profiles
 				// deleted.
 				return m_version;
 			}
-			JObject jObject = JToken.ReadFrom(jsonReader) as JObject;
-			jsonReader.Close();
+			JObject jObject;
+			try
+			{
+				jObject = JToken.ReadFrom(jsonReader) as JObject;
+			}
+			finally
+			{
+				jsonReader.Close();
+			}
 			JToken value;
 			if (!jObject.TryGetValue("save", out value))
 			{
@@ -520,7 +538,8 @@ namespace Cyvatix.Profiles
 		/// </summary>
 		private BsonWriter GetWriterBSON(string path)
 		{
-			FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write);
+			// FileMode.Create cuts an existing file, so no bytes of a longer old save remain.
+			FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
 			if (fileStream == null)
 			{
 				return null;

@@ -181,22 +181,14 @@ namespace Cyvatix.Tests
         }
     }
 
-    public class ProfilesTests : EngineTest, IDisposable
+    public class ProfilesTests : EngineTest
     {
-        private static readonly string s_bundle = Application.bundleIdentifier;
-        private readonly string m_bundle = "cyvatix.tests." + Guid.NewGuid().ToString("N");
         private Profile m_prefab;
 
-        private string SaveRoot { get { return "/data/data/" + m_bundle + "/"; } }
+        /// <summary>The folder holding the app's data folder "files" (debug saves go beside it).</summary>
+        private string SaveRoot { get { return Scratch + "/"; } }
 
-        public ProfilesTests() { Application.bundleIdentifier = m_bundle; }
-
-        public new void Dispose()
-        {
-            base.Dispose();
-            Application.bundleIdentifier = s_bundle;
-            try { Directory.Delete(SaveRoot, true); } catch (IOException) { }
-        }
+        public ProfilesTests() { Application.persistentDataPath = SaveRoot + "files"; }
 
         private static T Field<T>(GameObject go, string name) where T : FieldBase
         {
@@ -303,6 +295,21 @@ namespace Cyvatix.Tests
             Assert.Equal(9, profile.GetField<FieldInt>("score").Value);
             Assert.Equal("intro", profile.GetField<FieldTutorial>("tutorial").Steps.Single().Name);
             Assert.Equal("bob", profile.GetField<FieldString>("nick").Value);
+        }
+
+        [Fact]
+        public void ReleaseSave_OverLongerFile_LeavesNoOldBytes()
+        {
+            Debug.isDebugBuild = false;
+            var manager = Start(withPlayer: true);
+            var nick = manager.GetProfile("Player").GetField<FieldString>("nick");
+            nick.Value = new string('x', 500);
+            manager.Save();
+            nick.Value = "bob";
+            manager.Save();
+
+            byte[] bytes = File.ReadAllBytes(SaveRoot + "files/profiles/Player.prf");
+            Assert.Equal(bytes.Length, BitConverter.ToInt32(bytes, 0));
         }
 
         [Fact]
