@@ -92,9 +92,8 @@ namespace Cyvatix.Misc
 				return new Color (v, v, v, a);
 			}
 
-			float hh = h / 60.0f;
-			// The sector 0 to 5 picks the RGB order; a hue of exactly 360 gives 6 and falls into
-			// the default case like sector 5.
+			// The sector 0 to 5 picks the RGB order; a hue of exactly 360 is taken as 0, red.
+			float hh = (h % 360.0f) / 60.0f;
 			int i = (int)Mathf.Floor (hh);
 			float dd = hh - i;
 			float pp = v;
