@@ -56,7 +56,7 @@ namespace Cyvatix.Adaptation
 
             // Any class not handled by the switch lands here, logs a warning and gets a factor of
             // 10.
-            Log.Warning("Коэффициенту {0} не задано числовое значение.");
+            Log.Warning("Коэффициенту {0} не задано числовое значение.", scaleCoefficient);
             return 10;
         }
     } // class AdaptationCanvasScaler

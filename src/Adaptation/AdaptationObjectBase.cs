@@ -2,8 +2,8 @@
  * Serves as a base for components that remember which form factor and scale coefficient they are
  * currently set to. Both values are kept in hidden serialized fields, so they persist with the
  * scene. ChangeState only records the two values and is virtual, so subclasses can extend it;
- * subclasses also supply their own list of per-form-factor entries. The base Awake destroys the
- * component, so a subclass that calls base.Awake removes itself on load.
+ * subclasses also supply their own list of per-form-factor entries. In play mode the base Awake
+ * destroys the component, so a subclass that calls base.Awake removes itself on load.
  */
 namespace Cyvatix.Adaptation
 {
@@ -72,8 +72,9 @@ namespace Cyvatix.Adaptation
 
         protected virtual void Awake()
         {
-            // Removes only this component, not its GameObject.
-            Destroy(this);
+            // Removes only this component, not its GameObject; in edit mode it stays.
+            if (Application.isPlaying)
+                Destroy(this);
         }
 
 

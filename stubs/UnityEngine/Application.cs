@@ -22,6 +22,8 @@ namespace UnityEngine
 
         /// <summary>The player platform of the running OS, unless the host sets another.</summary>
         public static RuntimePlatform platform { get; set; } = DefaultPlatform();
+        /// <summary>The host always plays; there is no edit mode here.</summary>
+        public static bool isPlaying { get { return true; } }
         public static string persistentDataPath
         {
             get
