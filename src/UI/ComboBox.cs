@@ -156,14 +156,16 @@ namespace Cyvatix.UI
 			if (m_container != null)
 			{
 				m_container.Clear();
+				m_currentItem = -1;
 			}
 		}
 
 		public bool DeleteItem(int index)
 		{
-			if (m_container != null)
+			if (m_container != null && m_container.DeleteItem(index))
 			{
-				return m_container.DeleteItem(index);
+				ItemRemoved(index);
+				return true;
 			}
 			return false;
 		}
@@ -172,7 +174,14 @@ namespace Cyvatix.UI
 		{
 			if (m_container != null)
 			{
-				return m_container.RemoveItem(index);
+				UiItem item = m_container.RemoveItem(index);
+				if (item != null)
+				{
+					// The option leaves this list, so choosing it elsewhere no longer reaches here.
+					item.OnSelect.RemoveListener(SelectionHandler);
+					ItemRemoved(index);
+				}
+				return item;
 			}
 			return null;
 		}
@@ -248,6 +257,24 @@ namespace Cyvatix.UI
 		private void RegisterItem(UiItem item)
 		{
 			item.OnSelect.AddListener(SelectionHandler);
+		}
+
+		/// <summary>
+		/// Keeps the index on the current option after the option at index has gone. When the
+		/// current option itself goes, the one before it (or the new first one) becomes current and
+		/// is copied into the menu; an emptied list leaves -1.
+		/// </summary>
+		private void ItemRemoved(int index)
+		{
+			if (index < m_currentItem)
+			{
+				m_currentItem--;
+			}
+			else if (index == m_currentItem)
+			{
+				m_currentItem = -1;
+				CurrentIndex = System.Math.Max(index - 1, 0);
+			}
 		}
 
 		private void Awake()

@@ -60,8 +60,22 @@ namespace Cyvatix.UI
                 // Fractional components are truncated: (2.9, 3.5) becomes 2 rows and 3 columns.
                 m_rows = (int)value.x;
                 m_columns = (int)value.y;
-                // Only the counts and the layout size change here; the m_cells list built in Awake
-                // keeps its old length, so cells are neither added nor removed.
+                // Once Awake has made the cells, cells are added or dropped at the end to match the
+                // new size; items keep their order, which the layout flows into the new rows. A
+                // dropped cell goes with its item.
+                for (var i = m_cells.Count; i > 0 && i < m_rows * m_columns; ++i)
+                {
+                    var cell = new GameObject("Cell").AddComponent<RectTransform>();
+                    cell.SetParent(transform, false);
+                    m_cells.Add(cell);
+                }
+
+                while (m_cells.Count > m_rows * m_columns)
+                {
+                    Destroy(m_cells[m_cells.Count - 1].gameObject);
+                    m_cells.RemoveAt(m_cells.Count - 1);
+                }
+
                 Adjust();
             }
         }
@@ -74,9 +88,8 @@ namespace Cyvatix.UI
         {
             get 
             {
-                // Counts children of every cell, so a cell holding two objects adds two to the
-                // total.
-                return m_cells.Sum(cell => cell.childCount);
+                // A cell holding two objects still counts once.
+                return m_cells.Count(cell => cell.childCount > 0);
             }
         }
 
@@ -379,13 +392,9 @@ namespace Cyvatix.UI
         /// <param name="newCell">Новый элемент.</param>
         public GameObject ReplaceItem(int rowIndex, int columnIndex, GameObject newCell)
         {
-            // The new item is placed only when the cell held something; for an empty cell newCell
-            // is left where it was and null is returned.
+            // For an empty cell newCell is placed all the same and null is returned.
             var item = Pop(rowIndex, columnIndex);
-            if (item != null)
-            {
-                Push(newCell, rowIndex, columnIndex);
-            }
+            Push(newCell, rowIndex, columnIndex);
 
             return item;
         }
@@ -569,8 +578,7 @@ namespace Cyvatix.UI
             }
 
             m_cells = new List<Transform>();
-            // Creates exactly rows times columns cells; this count is fixed for the component's
-            // lifetime.
+            // Creates exactly rows times columns cells; CountItems adds or drops cells later.
             for (var i = 0; i < m_rows * m_columns; ++i)
             {
                 var cell = new GameObject("Cell");

@@ -198,6 +198,7 @@ namespace Cyvatix.UI
             if (m_container != null)
             {
                 m_container.Clear();
+                m_currentItem = -1;
             }
         }
 
@@ -212,7 +213,11 @@ namespace Cyvatix.UI
                 // Items is indexed directly, so an out-of-range index throws before the container
                 // is asked.
                 Items[index].OnSelect.RemoveListener(SelectionHandler);
-                return m_container.DeleteItem(index);
+                if (m_container.DeleteItem(index))
+                {
+                    ItemRemoved(index);
+                    return true;
+                }
             }
 
             return false;
@@ -237,6 +242,7 @@ namespace Cyvatix.UI
             }
 
             item.OnSelect.RemoveListener(SelectionHandler);
+            ItemRemoved(index);
             return item;
         } 
 
@@ -293,6 +299,23 @@ namespace Cyvatix.UI
         private void RegisterItem(UiItem item)
         {
             item.OnSelect.AddListener(SelectionHandler);
+        }
+
+        /// <summary>
+        /// Сохраняет индекс на текущем элементе после изъятия элемента с заданным индексом; если
+        /// изъят сам текущий элемент, ничего не остаётся выбранным.
+        /// </summary>
+        /// <param name="index">Индекс изъятого элемента.</param>
+        private void ItemRemoved(int index)
+        {
+            if (index < m_currentItem)
+            {
+                --m_currentItem;
+            }
+            else if (index == m_currentItem)
+            {
+                m_currentItem = -1;
+            }
         }
 
         /// <summary>

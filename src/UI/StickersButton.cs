@@ -55,7 +55,9 @@ namespace Cyvatix.UI
 				{
 					if (m_isLocked)
 					{
-						// While the button is locked, the new lock sticker is shown at once.
+						// While the button is locked, the old lock sticker is hidden and the new one
+						// shown at once.
+						HideSticker(m_lockSticker);
 						ShowSticker(value);
 					}
 					m_lockSticker = value;

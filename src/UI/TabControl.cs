@@ -185,11 +185,12 @@ namespace Cyvatix.UI
                 m_tabs.RemoveAt(index);
                 --m_size;
                 // When the removed page is current or before it, the index steps back by one;
-                // removing page 0 while it is current gives -1, which the setter rejects, so
-                // m_current keeps its old value.
+                // removing page 0 while it is current shows the new page 0, and removing the last
+                // page leaves -1.
                 if (m_current >= index)
                 {
-                    CurrentIndex = m_current - 1;
+                    m_current = System.Math.Min(System.Math.Max(m_current - 1, 0), m_size - 1);
+                    SetTabs();
                 }
 
                 return page;

@@ -87,9 +87,11 @@ namespace Cyvatix.Tests
 
 			var removed = (DataItem)list.RemoveItem(0);
 			Assert.Null(removed.transform.parent);
+			Assert.Equal("b", list.CurrentData["title"]);
 			removed.Select();
 			Assert.Single(changed);
 			Assert.True(list.DeleteItem(0));
+			Assert.Null(list.CurrentItem);
 			Assert.Equal(2, list.Size);
 			list.Clear();
 			Assert.Equal(0, list.Size);
@@ -131,11 +133,18 @@ namespace Cyvatix.Tests
 			combo.AddItems(D("c"));
 			combo.CreateItem();
 			Assert.Equal(4, combo.Size);
-			Assert.Equal("a", Title(combo.RemoveItem(0)));
+			var a = (DataItem)combo.RemoveItem(0);
+			Assert.Equal("a", Title(a));
+			Assert.Same(b, combo.CurrentItem);
 			Assert.True(combo.DeleteItem(0));
 			Assert.Equal("c", Title(combo.Items[0]));
+			Assert.Same(combo.Items[0], combo.CurrentItem);
+			Assert.Equal("c", Title(menu));
+			a.Select();
+			Assert.Equal("c", Title(menu));
 			combo.Clear();
 			Assert.Equal(0, combo.Size);
+			Assert.Equal(-1, combo.CurrentIndex);
 		}
 
 		[Fact]
@@ -209,7 +218,7 @@ namespace Cyvatix.Tests
 		}
 
 		[Fact]
-		public void TabControl_RemovingTheCurrentPageShowsThePreviousOne()
+		public void TabControl_RemovingTheCurrentPageShowsThePreviousOneOrTheNewFirst()
 		{
 			var root = Build("Tabs");
 			var tabs = root.AddComponent<TabControl>();
@@ -224,6 +233,16 @@ namespace Cyvatix.Tests
 			Assert.Same(pages[1], tabs.CurrentPage);
 			Assert.True(pages[1].activeSelf);
 			Assert.Null(tabs.GetItem(2));
+
+			((DataItem)tabs.GetItem(0)).Select();
+			tabs.Remove(0);
+			Assert.Same(pages[1], tabs.CurrentPage);
+			Assert.True(pages[1].activeSelf);
+			tabs.Remove(0);
+			var next = new GameObject("D");
+			tabs.Add(new[] { next });
+			Assert.Same(next, tabs.CurrentPage);
+			Assert.True(next.activeSelf);
 		}
 
 		// ------------------------------------------------------------------ grid and inventory
@@ -263,6 +282,25 @@ namespace Cyvatix.Tests
 		}
 
 		[Fact]
+		public void GridLayout_ResizedAfterAwake_CellsFollowTheSizeAndItemsKeepTheirOrder()
+		{
+			var go = Build("Grid");
+			var grid = Grid(go, 2, 2, 3);
+			go.SetActive(true);
+
+			grid.CountItems = new Vector2(3, 2);
+			grid.Push(new GameObject("x"), 2, 1);
+			Assert.Equal(6, go.transform.childCount);
+			Assert.Equal(new[] { "Item0", "Item1", "Item2", null, null, "x" }, Enumerable.Range(0, 6).Select(i => grid.GetItem(i)?.name));
+
+			grid.CountItems = new Vector2(1, 2);
+			Assert.Equal(2, grid.Size);
+			Assert.Null(grid.GetItem(2));
+			EngineHost.Frame();
+			Assert.Equal(2, go.transform.childCount);
+		}
+
+		[Fact]
 		public void GridLayout_PushPopReplaceAndRemoveMoveItemsBetweenCells()
 		{
 			var go = Build("Grid");
@@ -281,11 +319,11 @@ namespace Cyvatix.Tests
 			Assert.Equal("Item0", popped.name);
 			Assert.Null(popped.transform.parent);
 			Assert.Null(grid.ReplaceItem(0, 0, Item("x")));
-			Assert.Null(grid.GetItem(0, 0));
+			Assert.Equal("x", grid.GetItem(0, 0).name);
 			var old = grid.ReplaceRow(1, new List<GameObject> { Item("n0"), Item("n1") });
 			Assert.Equal(new[] { "r0", "r1" }, old.Select(i => i.name));
 			Assert.Equal(new[] { "c0" }, grid.ReplaceColumn(1, new List<GameObject> { Item("m0") }).Select(i => i.name));
-			grid.Push(popped, 0, 0);
+			Assert.Equal("x", grid.ReplaceItem(0, 0, popped).name);
 			Assert.Equal(new[] { "Item0", "m0" }, grid.GetRow(0).Select(i => i.name));
 
 			grid.Remove(popped);
@@ -505,6 +543,24 @@ namespace Cyvatix.Tests
 			Assert.Equal(1, all);
 			EngineHost.Run(3f);
 			Assert.False(slides[2].IsVisible);
+			Assert.Equal(1, all);
+		}
+
+		[Fact]
+		public void SlideController_FinishAfterTheFirstSlideHidesTheVisibleOne()
+		{
+			var go = Build("Slides");
+			var slides = new[] { Slide<SlideBase>("A", go.transform, 1), Slide<SlideBase>("B", go.transform, 1) };
+			var controller = go.AddComponent<SlideControllerBase>();
+			controller.DoAutoChange = true;
+			int all = 0;
+			controller.OnAllSlidesFinished.AddListener(() => all++);
+			go.SetActive(true);
+			EngineHost.Run(1.05f);
+			Assert.Equal(new[] { false, true }, slides.Select(s => s.IsVisible));
+
+			Assert.True(controller.Finish());
+			Assert.False(slides[1].IsVisible);
 			Assert.Equal(1, all);
 		}
 
