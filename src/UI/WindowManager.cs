@@ -137,16 +137,17 @@ namespace Cyvatix.UI
 				return false;
 			}
 			// Records are searched by window, so a window that is open twice leaves its later
-			// record behind.
+			// record behind. A window closed again before its animation ends, or opened without
+			// the manager, has no record left.
 			var state = windowsStates.Find(winState => winState.window == window);
 			windowsStates.Remove(state);
-			if (!state.isModal)
+			if (state == null || !state.isModal)
 			{
 				return true;
 			}
-			// With an empty trigger the window is treated as closed at once. Otherwise the windows
-			// below are re-enabled when OnDidClose fires.
-			if (trigger == string.Empty)
+			// A window that is already closed re-enables the windows below at once. One still
+			// playing its close animation does so when OnDidClose fires.
+			if (!window.IsOpen)
 			{
 				ActivateWindowsBelow();
 			}
@@ -158,17 +159,17 @@ namespace Cyvatix.UI
 		}
 
 		/// <summary>
-		/// Closes with the default empty trigger, so animated windows reject it and stay open,
-		/// although their records are still cleared.
+		/// Closes with the default empty trigger, so animated windows reject it and stay open;
+		/// their records stay, and they get back the input that closed modals above them took.
 		/// </summary>
 		public void CloseAllWindows()
 		{
-			windowsStates.ForEach(state =>
+			windowsStates.RemoveAll(state =>
 				{
-					state.window.Close();
+					return state.window.Close();
 				}
 			);
-			windowsStates.Clear();
+			ActivateWindowsBelow();
 		}
 
 		public void AddWindow(WindowBase window)
@@ -196,6 +197,12 @@ namespace Cyvatix.UI
 				return false;
 			}
 			this.windows.Remove(window);
+			// Its records and the focus go with it, so nothing later reaches the destroyed window.
+			this.windowsStates.RemoveAll(state => state.window == window);
+			if (this.focusedWindow == window)
+			{
+				this.focusedWindow = null;
+			}
 			Destroy(window.gameObject);
 			return true;
 		}
@@ -296,8 +303,10 @@ namespace Cyvatix.UI
 			this.openWindowsList.RemoveAll(element => element.window == null);
 			foreach (var element in openWindowsList)
 			{
-				element.window.Open(element.openTrigger);
-				this.windowsStates.Add(new WindowState(){ window = element.window, isEnabled = element.window.DoCheckInput});
+				if (element.window.Open(element.openTrigger))
+				{
+					this.windowsStates.Add(new WindowState(){ window = element.window, isEnabled = element.window.DoCheckInput});
+				}
 			}
 
 			return;

@@ -102,6 +102,7 @@ namespace Cyvatix.Tests
 
         [Theory]
         [InlineData("Dialog", "", "")]
+        [InlineData("Dialog", "", "Hide")]
         [InlineData("AnimDialog", "Show", "Hide")]
         public void ModalWindowTakesInputFromTheWindowsBelowAndGivesItBack(string modal, string open, string close)
         {
@@ -114,9 +115,10 @@ namespace Cyvatix.Tests
             Assert.True(Input(manager, modal));
 
             Assert.True(manager.CloseWindow(modal, close));
-            if (close != "")
+            if (open != "")
             {
                 Assert.False(Input(manager, "Main") || Input(manager, "Side"));
+                Assert.True(manager.CloseWindow(modal, close));
                 W(manager, modal).gameObject.SendMessage("HandleCloseAnimationEnd");
             }
             Assert.True(Input(manager, "Main") && Input(manager, "Side"));
@@ -163,6 +165,40 @@ namespace Cyvatix.Tests
             Assert.DoesNotContain(side, manager.Windows);
             EngineHost.Frame();
             Assert.True(side == null);
+        }
+
+        [Fact]
+        public void CloseAllKeepsTheRecordOfAnAnimatedWindowThatStaysOpenAndGivesItsInputBack()
+        {
+            var manager = Scene("AnimHud", "Dialog");
+            manager.OpenWindow("AnimHud", "Show");
+            manager.OpenModalWindow("Dialog");
+            Assert.False(Input(manager, "AnimHud"));
+
+            manager.CloseAllWindows();
+            Assert.Equal(new[] { "AnimHud" }, manager.OpenWindows.Select(w => w.name));
+            Assert.True(Input(manager, "AnimHud"));
+            manager.OpenModalWindow("Dialog");
+            Assert.False(Input(manager, "AnimHud"));
+            manager.CloseWindow("Dialog");
+            Assert.True(Input(manager, "AnimHud"));
+        }
+
+        [Fact]
+        public void DeletingAnOpenFocusedWindowTakesItsRecordAndTheFocusWithIt()
+        {
+            var manager = Scene(true, null, "Main", "Side", "Dialog");
+            manager.OpenWindow("Main");
+            manager.OpenWindow("Side");
+            Assert.True(manager.DeleteWindow("Side"));
+            EngineHost.Frame();
+            Assert.Null(manager.FocusedWindow);
+
+            manager.OpenModalWindow("Dialog");
+            manager.CloseWindow("Dialog");
+            Assert.True(Input(manager, "Main"));
+            manager.CloseAllWindows();
+            Assert.Empty(manager.OpenWindows);
         }
 
         [Theory]
