@@ -40,6 +40,11 @@ namespace Cyvatix.WebServices
             private Coroutine LoadCoroutine { get; set; }
 
             /// <summary>
+            /// Колбеки, ожидающие загрузку.
+            /// </summary>
+            private Action<bool> OnLoadResult { get; set; }
+
+            /// <summary>
             /// Загрузить.
             /// </summary>
             public void Load(Action<bool> onResult) {
@@ -54,9 +59,10 @@ namespace Cyvatix.WebServices
                 }
                 else {
                     // Only one load runs at a time. A call made while a load is in progress starts
-                    // nothing, and its onResult is never invoked.
+                    // nothing and waits for that load's result.
+                    OnLoadResult += onResult;
                     if (LoadCoroutine == null) {
-                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine(onResult));
+                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
                     }
                 }
             }
@@ -95,7 +101,7 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Корутина - загрузка полноэкранной рекламы.
             /// </summary>
-            private IEnumerator LoadCorountine(Action<bool> onResult) {
+            private IEnumerator LoadCorountine() {
                 // Таймер.
                 var timeOut = Time.time;
 
@@ -105,11 +111,14 @@ namespace Cyvatix.WebServices
                     // does not advance while the time scale is zero.
                     if (IsLoaded) {
                         Log.Info("Полноэкранная реклама с псевдонимом '{0}' загружена.", Settings.m_alias);
-                        if (onResult != null) {
-                            onResult(true);
-                        }
-                        // Clearing the handle lets a later Load start a new coroutine.
+                        // Clearing the handle and the waiting callers first lets a later Load, even
+                        // one made from a callback, start a new coroutine.
+                        var onLoaded = OnLoadResult;
+                        OnLoadResult = null;
                         LoadCoroutine = null;
+                        if (onLoaded != null) {
+                            onLoaded(true);
+                        }
                         yield break;
                     }
                     yield return null;
@@ -117,11 +126,13 @@ namespace Cyvatix.WebServices
 
                 // Вызов соответствующего метода.
                 Log.Warning("Истекло время ожидания загрузки полноэкранной рекламы с псевдонимом '{0}'.", Settings.m_alias);
+                // Cleared on timeout as well, so a later Load can try again.
+                var onResult = OnLoadResult;
+                OnLoadResult = null;
+                LoadCoroutine = null;
                 if (onResult != null) {
                     onResult(false);
                 }
-                // Cleared on timeout as well, so a later Load can try again.
-                LoadCoroutine = null;
             }
         }
 
@@ -220,8 +231,9 @@ namespace Cyvatix.WebServices
                 Disconnect();
             }
 
-            // Сброс.
+            // Сброс. The wrappers hold the old settings' zones, so they go too.
             Settings = null;
+            InterstitialWrappers.Clear();
 
             // Вызов колбека.
             if (onResult != null)
@@ -375,8 +387,8 @@ namespace Cyvatix.WebServices
                 }
                 return;
             }
-            // A wrapper is created once per alias and reused. Later changes to that alias's
-            // settings entry are seen because the same object is held.
+            // A wrapper is created once per alias and reused until Release. Later changes to that
+            // alias's settings entry are seen because the same object is held.
             if (!InterstitialWrappers.ContainsKey(alias)) {
                 var interstitial = Settings.m_interstitials.Find(interstitial_ => interstitial_.m_alias == alias);
                 if (interstitial == null) {
@@ -449,9 +461,11 @@ namespace Cyvatix.WebServices
 
         private void OnV4VCResult(bool success, string name, int amount) {
             Log.Info("OnV4VCResult() Callback. success: {0} name: {1} amount: {2}", success, name, amount);
-            // The cast turns a negative amount into a large unsigned value. For example, -1
-            // becomes 4294967295. The event is raised whatever the value of success is.
-            WebServiceUtils.RewardEarned((uint) amount);
+            // Only a successful view with a positive amount is rewarded; a skipped or failed one,
+            // or a negative amount, grants nothing.
+            if (success && amount > 0) {
+                WebServiceUtils.RewardEarned((uint) amount);
+            }
         }
 
         private void OnAdAvailabilityChange(bool available, string zoneID) {

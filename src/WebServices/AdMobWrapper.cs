@@ -52,12 +52,13 @@ namespace Cyvatix.WebServices
             public void Destroy()
             {
                 // A wrapper that was never shown has no view, so Destroy does nothing for it and
-                // can be called more than once.
+                // can be called more than once. Without a view the banner is no longer showing.
                 if (Banner != null)
                 {
                     Banner.Destroy();
                     Banner = null;
                 }
+                IsShowed = false;
             }
 
             /// <summary>
@@ -116,7 +117,9 @@ namespace Cyvatix.WebServices
                         break;
                 }
 
-                // Загрузка баннера
+                // Загрузка баннера. A view left hidden by Hide is destroyed before the new one
+                // replaces it.
+                Destroy();
                 Banner = new BannerView(Settings.m_adUnitID, size, position);
                 // All handlers are attached before LoadAd, so no event raised by the load is
                 // missed.
@@ -150,8 +153,8 @@ namespace Cyvatix.WebServices
                     return;
                 }
 
-                // The view is only hidden, not destroyed, so the next Show replaces Banner with a
-                // new BannerView and does not destroy the old one.
+                // The view is only hidden, not destroyed; the next Show destroys it and replaces
+                // Banner with a new BannerView.
                 IsShowed = false;
                 Banner.Hide();
                 if (onResult != null) onResult(true);
@@ -222,6 +225,10 @@ namespace Cyvatix.WebServices
             /// second request.
             /// </summary>
             private Coroutine LoadCoroutine { get; set; }
+            /// <summary>
+            /// The callers waiting on the running load; each hears its result.
+            /// </summary>
+            private Action<bool> OnLoadResult { get; set; }
             private InterstitialAd Interstitial { get; set; }
 
             /// <summary>
@@ -249,11 +256,14 @@ namespace Cyvatix.WebServices
                 }
                 else
                 {
-                    // While a wait is running, another Load does nothing and its onResult is never
-                    // called; only the first caller hears the result.
+                    // While a wait is running, another Load starts no request and waits for that
+                    // wait's result.
+                    OnLoadResult += onResult;
                     if (LoadCoroutine == null)
                     {
-                        // Запускаем загрузку рекламы.
+                        // Запускаем загрузку рекламы. An ad left in place by a timed-out wait is
+                        // destroyed first.
+                        Destroy();
                         Interstitial = new InterstitialAd(Settings.m_adUnitID);
                         Interstitial.AdLoaded += OnAdLoaded;
                         Interstitial.AdFailedToLoad += OnAdFailedToLoad;
@@ -267,7 +277,7 @@ namespace Cyvatix.WebServices
 
                         // The plugin's load events do not report the result here. Instead a
                         // coroutine polls IsLoaded and reports back.
-                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine(onResult));
+                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
                     }
                 }
             }
@@ -295,22 +305,24 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Сопрограмма загрузки.
             /// </summary>
-            private IEnumerator LoadCorountine(Action<bool> onResult)
+            private IEnumerator LoadCorountine()
             {
                 // Uses Time.time, which is scaled game time. With Time.timeScale at 0 the
                 // 600-second limit never runs out.
                 float time = Time.time;
-                while (Time.time - time < 600f)
+                while (Interstitial != null && Time.time - time < 600f)
                 {
-                    // Checked once per frame. If the load fails, Interstitial becomes null and the
-                    // loop keeps waiting until the timeout.
+                    // Checked once per frame. If the load fails, or the ad is shown or released
+                    // meanwhile, Interstitial becomes null and the wait ends at once with false.
                     if (IsLoaded)
                     {
                         Log.Info("Полноэкранная реклама с псевдонимом '{0}' загружена.", Settings.m_alias);
-                        if (onResult != null) onResult(true);
-                        // Cleared before the coroutine ends so a later Load can start a new
-                        // request.
+                        // Cleared before the callers hear the result so a later Load, even one made
+                        // from a callback, can start a new request.
+                        Action<bool> onLoaded = OnLoadResult;
+                        OnLoadResult = null;
                         LoadCoroutine = null;
+                        if (onLoaded != null) onLoaded(true);
                         yield break;
                     }
 
@@ -319,9 +331,18 @@ namespace Cyvatix.WebServices
 
                 // After the timeout the ad object is left in place, so a load that finishes late
                 // still makes IsLoaded true.
-                Log.Warning("Истекло время ожидания загрузки полноэкранной рекламы с псевдонимом '{0}'.", Settings.m_alias);
-                if (onResult != null) onResult(false);
+                if (Interstitial == null)
+                {
+                    Log.Warning("Полноэкранная реклама с псевдонимом '{0}' не загружена.", Settings.m_alias);
+                }
+                else
+                {
+                    Log.Warning("Истекло время ожидания загрузки полноэкранной рекламы с псевдонимом '{0}'.", Settings.m_alias);
+                }
+                Action<bool> onResult = OnLoadResult;
+                OnLoadResult = null;
                 LoadCoroutine = null;
+                if (onResult != null) onResult(false);
             }
 
             private void OnAdLoaded(object sender, EventArgs args)
@@ -702,7 +723,7 @@ namespace Cyvatix.WebServices
             Settings = null;
 
             // Wrappers are destroyed but kept in the dictionaries. After a new Initialize they are
-            // reused with their old settings, and a banner's IsShowed flag is not reset.
+            // reused with their old settings; a destroyed banner no longer counts as showing.
             foreach (BannerWrapper wrapper in BannerWrappers.Values)
             {
                 wrapper.Destroy();

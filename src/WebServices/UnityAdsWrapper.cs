@@ -53,7 +53,7 @@ namespace Cyvatix.WebServices
       public void Load(Action<bool> onResult)
       {
         // An ad that is already ready reports success at once. A call made while a wait is already
-        // running starts no second wait, and its own onResult is never invoked.
+        // running starts no second wait and hears that wait's result.
         if(IsLoaded)
         {
           Cyvatix.Core.Log.Info("Полноэкранная реклама с псевдонимом '{0}' загружена.", Settings.m_alias);
@@ -62,9 +62,13 @@ namespace Cyvatix.WebServices
             onResult(true);
           }
         }
-        else if(LoadCoroutine == null)
+        else
         {
-          LoadCoroutine = GameObject.StartCoroutine(LoadCorountine(onResult));
+          OnLoadResult += onResult;
+          if(LoadCoroutine == null)
+          {
+            LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
+          }
         }
       }
 
@@ -133,9 +137,8 @@ namespace Cyvatix.WebServices
       /// <summary>
       /// Корутина выполняет загрузку полноэкранной рекламы.
       /// </summary>
-      /// <param name="onResult">Функция обратного вызова.</param>
       /// <returns>Результат выполнения функции.</returns>
-      private IEnumerator LoadCorountine(Action<bool> onResult)
+      private IEnumerator LoadCorountine()
       {
         // The timeout is measured in Time.time, which is scaled game time, so time spent paused
         // does not count toward the 60 seconds.
@@ -146,22 +149,27 @@ namespace Cyvatix.WebServices
           if(IsLoaded)
           {
             Cyvatix.Core.Log.Info("Полноэкранная реклама с псевдонимом '{0}' загружена.", Settings.m_alias);
-            if(onResult != null)
-            {
-              onResult(true);
-            }
-            // Clearing the handle on either exit lets a later Load start a new wait.
+            // Clearing the handle and the waiting callers on either exit, before they hear the
+            // result, lets a later Load start a new wait.
+            var onLoaded = OnLoadResult;
+            OnLoadResult = null;
             LoadCoroutine = null;
+            if(onLoaded != null)
+            {
+              onLoaded(true);
+            }
             yield break;
           }
           yield return null;
         }
         Cyvatix.Core.Log.Warning("Истекло время ожидания загрузки полноэкранной рекламы с псевдонимом '{0}'.", Settings.m_alias);
+        var onResult = OnLoadResult;
+        OnLoadResult = null;
+        LoadCoroutine = null;
         if(onResult != null)
         {
           onResult(false);
         }
-        LoadCoroutine = null;
       }
 
       #endregion
@@ -201,6 +209,15 @@ namespace Cyvatix.WebServices
       }
 
       private Coroutine LoadCoroutine
+      {
+        get;
+        set;
+      }
+
+      /// <summary>
+      /// Функции обратного вызова, ожидающие загрузку.
+      /// </summary>
+      private Action<bool> OnLoadResult
       {
         get;
         set;
@@ -333,8 +350,10 @@ namespace Cyvatix.WebServices
         Cyvatix.Core.Log.Info("Будет выполнено отключение.");
         Disconnect();
       }
-      // Clearing Settings is what makes IsInitialized false.
+      // Clearing Settings is what makes IsInitialized false. The wrappers keep the old settings'
+      // entries, so they are dropped too.
       Settings = null;
+      InterstitialWrappers.Clear();
       if(onResult != null)
       {
         onResult(true);
@@ -490,8 +509,8 @@ namespace Cyvatix.WebServices
         }
         return;
       }
-      // One wrapper is created per alias and reused afterward. It keeps the settings entry it was
-      // created with.
+      // One wrapper is created per alias and reused until Release. It keeps the settings entry
+      // it was created with.
       if(!InterstitialWrappers.ContainsKey(alias))
       {
         var settings = Settings.m_interstitials.Find(interstitial => interstitial.m_alias == alias);
@@ -573,7 +592,7 @@ namespace Cyvatix.WebServices
 
 
     /// <summary>
-    /// The per-alias cache is not cleared by Release or Disconnect.
+    /// The per-alias cache is cleared by Release, not by Disconnect.
     /// </summary>
     private Dictionary<string, InterstitialWrapper> m_interstitialWrappers = new Dictionary<string, InterstitialWrapper>();
   }

@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using Cyvatix.Events;
 using Cyvatix.WebServices;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +48,13 @@ namespace Cyvatix.Tests
 
 		private static IInterstitials StartAdNetwork(string network)
 		{
+			if (network == "AdMob")
+			{
+				var admob = AdMob();
+				admob.m_interstitials.Add(new AdMobSettings.Interstitial { m_alias = "video", m_adUnitID = "ca-video" });
+				StartController<AdMobWrapperController>(("m_settings", admob));
+				return AdMobWrapper.Instance;
+			}
 			if (network == "AdColony")
 			{
 				var settings = ScriptableObject.CreateInstance<AdColonySettings>();
@@ -72,6 +82,14 @@ namespace Cyvatix.Tests
 			var settings = ScriptableObject.CreateInstance<EventSettings>();
 			settings.Events.Add(new EventSettings.Event(name, new List<EventSettings.Action>(actions)));
 			return settings;
+		}
+
+		/// <summary>The native view that AdMob's wrapper holds for a banner alias.</summary>
+		private static BannerView BannerView(string alias)
+		{
+			var wrappers = (IDictionary)typeof(AdMobWrapper).GetField("m_bannerWrappers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdMobWrapper.Instance);
+			object wrapper = wrappers[alias];
+			return (BannerView)wrapper.GetType().GetProperty("Banner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wrapper);
 		}
 
 		private static bool? Result(Action<Action<bool>> call)
@@ -202,19 +220,46 @@ namespace Cyvatix.Tests
 		}
 
 		[Fact]
-		public void AdMob_ALoadThatNeverFillsReportsFalseAfterItsTimeOut()
+		public void AdMob_ShowingABannerAgainDestroysTheHiddenViewAndAReleaseEndsTheShow()
+		{
+			var settings = AdMob();
+			StartController<AdMobWrapperController>(("m_settings", settings));
+			var banners = WebServiceUtils.Banners(WrapperType.AD_MOB);
+
+			banners.ShowBanner("top");
+			var hidden = BannerView("top");
+			banners.HideBanner("top");
+			banners.ShowBanner("top");
+			// A view still alive answers a new request; a destroyed one does not.
+			bool answered = false;
+			hidden.AdLoaded += (sender, args) => answered = true;
+			hidden.LoadAd(new AdRequest.Builder().Build());
+			EngineHost.Run(0.1f);
+			Assert.False(answered);
+
+			// Release destroys the shown banner, so after a new Initialize it is hidden and shows anew.
+			AdMobWrapper.Instance.Release();
+			AdMobWrapper.Instance.Initialize(settings);
+			Assert.False(banners.IsBannerShowed("top"));
+			Assert.False(Result(r => banners.HideBanner("top", r)));
+			Assert.True(Result(r => banners.ShowBanner("top", r)));
+		}
+
+		[Fact]
+		public void AdMob_AFailedLoadReportsFalseAtOnceAndTheNextLoadTriesAgain()
 		{
 			StartController<AdMobWrapperController>(("m_settings", AdMob()));
 			Application.internetReachability = NetworkReachability.NotReachable;
-			EngineHost.FrameTime = 0.5f;
 
 			bool? loaded = null;
 			AdMobWrapper.Instance.LoadInterstitial("inter", r => loaded = r);
-			EngineHost.Run(590f);
-			Assert.Null(loaded);
-			EngineHost.Run(15f);
+			EngineHost.Run(0.1f);
 			Assert.False(loaded);
-			Assert.False(AdMobWrapper.Instance.IsInterstitialLoaded("inter"));
+
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			AdMobWrapper.Instance.LoadInterstitial("inter", r => loaded = r);
+			EngineHost.Run(0.1f);
+			Assert.True(loaded);
 		}
 
 		// ------------------------------------------------------------ AdColony and Unity Ads
@@ -252,6 +297,53 @@ namespace Cyvatix.Tests
 
 			Assert.True(Result(r => wrapper.ShowInterstitial("video", r)));
 			Assert.Equal(new uint[] { 1 }, m_rewards);
+		}
+
+		[Theory]
+		[InlineData("AdMob")]
+		[InlineData("AdColony")]
+		[InlineData("UnityAds")]
+		public void AdNetwork_ALoadMadeWhileAnotherIsWaitedOnHearsItsResultToo(string network)
+		{
+			var wrapper = StartAdNetwork(network);
+			// AdMob fills a frame later; the others have their video at once, unless the network is down a moment.
+			if (network != "AdMob") Application.internetReachability = NetworkReachability.NotReachable;
+
+			var results = new List<bool>();
+			wrapper.LoadInterstitial("video", results.Add);
+			wrapper.LoadInterstitial("video", results.Add);
+			Assert.Empty(results);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			EngineHost.Run(0.1f);
+			Assert.Equal(new[] { true, true }, results);
+		}
+
+		[Fact]
+		public void AdColony_OnlyASuccessfulViewWithAPositiveAmountRewards()
+		{
+			StartAdNetwork("AdColony");
+
+			AdColony.OnV4VCResult(false, "credits", 1);
+			AdColony.OnV4VCResult(true, "credits", -1);
+			Assert.Empty(m_rewards);
+		}
+
+		// ------------------------------------------------------------ analytics and other controllers
+
+		[Theory]
+		[InlineData(typeof(GoogleAnalyticsWrapperController), typeof(GoogleAnalyticsWrapper))]
+		[InlineData(typeof(FlurryWrapperController), typeof(FlurryWrapper))]
+		[InlineData(typeof(ParseWrapperController), typeof(ParseWrapper))]
+		[InlineData(typeof(iAdWrapperController), typeof(iAdWrapper))]
+		[InlineData(typeof(AppleGameCenterWrapperController), typeof(AppleGameCenterWrapper))]
+		public void Controller_SetsUpItsWrapperWhenItStarts(Type controller, Type wrapper)
+		{
+			var host = new GameObject("Services");
+			var component = host.AddComponent(controller);
+			EngineHost.Frame();
+
+			Assert.True(component == null, "the controller removes itself");
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType(wrapper));
 		}
 
 		// ------------------------------------------------------------ WrapperTypeQueue
