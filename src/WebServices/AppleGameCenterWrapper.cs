@@ -73,12 +73,10 @@ namespace Cyvatix.WebServices
         /// </summary>
         public bool IsConnected
         {
-            get
-            {
-                // Reports whether Unity's Social.Active platform is set, not whether this wrapper
-                // ran Connect.
-                return (Social.Active != null);
-            }
+            // Whether this wrapper connected, not whether Unity's Social.Active is set: the engine
+            // always has a default platform there.
+            get;
+            private set;
         }
 
         /// <summary>

@@ -17,14 +17,14 @@ namespace Cyvatix.WebServices
     {
         #region Свойства
         /// <summary>
-        /// True whenever any social platform is active, not only Play Games. Disconnect clears it
-        /// by nulling Social.Active.
+        /// True while Play Games is the active social platform, not the engine's default one.
+        /// Disconnect clears it by nulling Social.Active, which falls back to the default.
         /// </summary>
         public bool IsConnected
         {
             get
             {
-                return Social.Active != null;
+                return Social.Active is PlayGamesPlatform;
             }
         }
         public bool IsAuthenticated

@@ -262,10 +262,26 @@ namespace Cyvatix.WebServices
 				return;
 			}
 			
+			// These store types are rejected because the switch below maps only Android stores.
+			// This happens before the handlers are hooked and the component added, so nothing
+			// stays in place on this path.
+			if (Settings.m_storeType == StoreType.NONE || Settings.m_storeType == StoreType.WINDOWS)
+			{
+				Log.Error("Указанный тип магазина не соответствует текущей платформе.");
+				
+				if(onResult != null)
+				{
+					onResult(false);
+				}
+				
+				return;
+			}
+			
 			// Хук событий.
 			OpenIABEventManager.billingSupportedEvent += OnBillingSupportedEvent;
 			// Handlers are hooked before the library is started so no early billing event is
-			// missed; every one of them must be removed again in Disconnect.
+			// missed; every one of them must be removed again in Disconnect, or when billing is
+			// not supported.
 			OpenIABEventManager.billingNotSupportedEvent += OnBillingNotSupportedEvent;
 			OpenIABEventManager.consumePurchaseSucceededEvent += OnConsumePurchaseSucceededEvent;
 			OpenIABEventManager.consumePurchaseFailedEvent += OnConsumePurchaseFailedEvent;
@@ -293,21 +309,6 @@ namespace Cyvatix.WebServices
 			// Создаем настройки библиотеки.
 			string l_store = string.Empty;
 			Dictionary<string, string> l_storeKeys = new Dictionary<string, string>();
-			
-			// These store types are rejected because the switch below maps only Android stores.
-			// This happens after the handlers are hooked and the component added, which stay in
-			// place on this path.
-			if (Settings.m_storeType == StoreType.NONE || Settings.m_storeType == StoreType.WINDOWS)
-			{
-				Log.Error("Указанный тип магазина не соответствует текущей платформе.");
-				
-				if(onResult != null)
-				{
-					onResult(false);
-				}
-				
-				return;
-			}
 			
 			switch (Settings.m_storeType)
 			{
@@ -692,6 +693,20 @@ namespace Cyvatix.WebServices
 			IsConnected = false;
 			IsWaitingResponse = false;
 			
+			// Disconnect refuses without a connection, so the handlers hooked by Connect are
+			// unhooked here; the next Connect hooks them again.
+			OpenIABEventManager.billingSupportedEvent -= OnBillingSupportedEvent;
+			OpenIABEventManager.billingNotSupportedEvent -= OnBillingNotSupportedEvent;
+			OpenIABEventManager.consumePurchaseSucceededEvent -= OnConsumePurchaseSucceededEvent;
+			OpenIABEventManager.consumePurchaseFailedEvent -= OnConsumePurchaseFailedEvent;
+			OpenIABEventManager.queryInventorySucceededEvent -= OnQueryInventorySucceededEvent;
+			OpenIABEventManager.queryInventoryFailedEvent -= OnQueryInventoryFailedEvent;
+			OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceededEvent;
+			OpenIABEventManager.purchaseFailedEvent -= OnPurchaseFailedEvent;
+			OpenIABEventManager.restoreSucceededEvent -= OnRestoreSucceededEvent;
+			OpenIABEventManager.restoreFailedEvent -= OnRestoreFailedEvent;
+			OpenIABEventManager.transactionRestoredEvent -= OnTransactionRestoredEvent;
+			
 			if(m_onConnectResult != null)
 			{
 				m_onConnectResult(false);
@@ -772,6 +787,9 @@ namespace Cyvatix.WebServices
 				foreach(StoreProductList.Data l_data in l_products)
 				{
 					l_data.IsBought = true;
+					
+					// Bundles may contain bundles, as after a purchase.
+					UnlockInnerProducts(l_data);
 				}
 			}
 			

@@ -137,13 +137,13 @@ namespace Cyvatix.Tests
         }
 
         /// <summary>The store's answer that this stand-in never gives: made here, in the tests alone.</summary>
-        internal static void StoreAnswersPaid(string sku) { StoreAnswers("purchaseSucceededEvent", sku); }
+        internal static void StoreAnswersPaid(string sku) { StoreAnswers("purchaseSucceededEvent", new Purchase(sku)); }
 
-        private static void StoreAnswers(string storeEvent, string sku)
+        private static void StoreAnswers<T>(string storeEvent, T answer)
         {
-            var handlers = (Action<Purchase>)typeof(OpenIABEventManager)
+            var handlers = (Action<T>)typeof(OpenIABEventManager)
                 .GetField(storeEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            handlers(new Purchase(sku));
+            handlers(answer);
         }
 
         [Theory]
@@ -262,7 +262,7 @@ namespace Cyvatix.Tests
             StoreAnswersPaid("com.game.coins");
             Assert.Contains(Logs, l => l.Contains("Item not owned: com.game.coins"));
             Assert.False(wrapper.IsWaitingResponse);
-            StoreAnswers("consumePurchaseSucceededEvent", "com.game.coins");
+            StoreAnswers("consumePurchaseSucceededEvent", new Purchase("com.game.coins"));
             Assert.Contains(Logs, l => l.Contains("com.game.coins сброшен"));
 
             // A bought permanent product answers true at once, without the store.
@@ -273,6 +273,28 @@ namespace Cyvatix.Tests
             HashSet<string> restored = null;
             wrapper.RestorePurchases((ok, names) => restored = ok ? names : null);
             Assert.Equal(new[] { "Extra", "NoAds", "Pack" }, restored.OrderBy(n => n));
+        }
+
+        [Fact]
+        public void AnOwnedBundleInTheInventoryUnlocksTheBundlesInside()
+        {
+            var wrapper = StartStore();
+
+            StoreAnswers("queryInventorySucceededEvent", new Inventory(new SkuDetails[0], new[] { new Purchase("com.game.pack") }));
+
+            Assert.True(Product(wrapper, "Pack").IsBought);
+            Assert.True(Product(wrapper, "NoAds").IsBought);
+            Assert.True(Product(wrapper, "Extra").IsBought);
+        }
+
+        [Fact]
+        public void BillingNotSupportedLeavesNoHandlersBehindForTheNextConnect()
+        {
+            var wrapper = StartStore();
+
+            StoreAnswers("billingNotSupportedEvent", "Billing unavailable");
+            Assert.False(wrapper.IsConnected);
+            Assert.Equal(new[] { "True" }, Results<bool>(r => wrapper.Connect(r)));
         }
 
         [Fact]
@@ -399,8 +421,19 @@ namespace Cyvatix.Tests
             Assert.Equal(new[] { "True" }, Results<bool>(r => wrapper.Disconnect(r)));
             Assert.False(wrapper.IsConnected);
             Assert.False(wrapper.IsAuthenticated);
-            Assert.Null(Social.Active);
+            Assert.IsNotType<PlayGamesPlatform>(Social.Active);
             Assert.Equal(new[] { "False" }, Results<bool>(r => wrapper.SignIn(null, null, r)));
+        }
+
+        [Fact]
+        public void ConnectAfterDisconnectActivatesPlayGamesAgain()
+        {
+            var wrapper = StartPlayGames();
+            wrapper.Disconnect();
+
+            Assert.Equal(new[] { "True" }, Results<bool>(r => wrapper.Connect(r)));
+            Assert.True(wrapper.IsConnected);
+            Assert.Same(PlayGamesPlatform.Instance, Social.Active);
         }
     }
 }
