@@ -50,12 +50,11 @@ namespace Cyvatix.WebServices
         #endregion
 
         /// <summary>
-        /// Start removes the component without calling InitializeWrapper, so the chain below does
-        /// not run from here.
+        /// Start runs the chain below; InitializeWrapper removes the component.
         /// </summary>
         private void Start()
         {
-            Destroy(this);
+            InitializeWrapper();
         }
 
         private void InitializeWrapper()

@@ -30,12 +30,12 @@ namespace Cyvatix.WebServices
         #region Скрытые методы
         #region Методы Unity
         /// <summary>
-        /// The component removes itself on the first frame, so InitializeWrapper is never reached
-        /// from here and the singleton is not touched.
+        /// Runs in Start, so GlobalConst and the wrapper singleton can set themselves up first;
+        /// InitializeWrapper removes the component.
         /// </summary>
         private void Start()
         {
-            Destroy(this);
+            InitializeWrapper();
         }
         #endregion
 

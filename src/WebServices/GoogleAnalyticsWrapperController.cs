@@ -30,12 +30,12 @@ namespace Cyvatix.WebServices
         #region Скрытые методы
         #region Методы Unity
         /// <summary>
-        /// Destroys itself at once, so InitializeWrapper is never called and Google Analytics is
-        /// never set up.
+        /// Runs in Start, so GlobalConst and the wrapper singleton can set themselves up first;
+        /// InitializeWrapper removes the component.
         /// </summary>
         private void Start()
         {
-            Destroy(this);
+            InitializeWrapper();
         }
         #endregion
 

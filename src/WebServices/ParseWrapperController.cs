@@ -14,7 +14,7 @@ namespace Cyvatix.WebServices
     /// </summary>
     private void Start()
     {
-      Destroy(this);
+      InitializeWrapper();
     }
 
     #endregion
