@@ -150,8 +150,7 @@ namespace Cyvatix.Core
 		{
 			// Returns the first match in list order, or null when no name matches, so any later
 			// duplicates are never reached.
-			var l_element = m_constants.Find( element => element.Name == name );
-			return l_element;
+			return m_constants.Find( element => element.Name == name );
 		}
 	}
 }

@@ -102,8 +102,7 @@ namespace Cyvatix.Core
 		/// </summary>
 		protected virtual Quaternion GetRotation(float angleFrom, float angleTo, float percent)
 		{
-			Quaternion result = Quaternion.AngleAxis((angleFrom - angleTo) * percent - angleFrom, Vector3.back);
-			return result;
+			return Quaternion.AngleAxis((angleFrom - angleTo) * percent - angleFrom, Vector3.back);
 		}
 	}
 }

@@ -196,8 +196,7 @@ namespace Cyvatix.Core
 		protected Quaternion GetRotation(float angleFrom, float angleTo, float percent)
 		{
 			// This uses the same angle formula and axis as TweenerRotation.
-			Quaternion result = Quaternion.AngleAxis((angleFrom - angleTo) * percent - angleFrom, Vector3.back);
-			return result;
+			return Quaternion.AngleAxis((angleFrom - angleTo) * percent - angleFrom, Vector3.back);
 		}
 		protected Vector3 GetScale(Vector3 vecFrom, Vector3 vecTo, float percent)
 		{

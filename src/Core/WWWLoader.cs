@@ -66,9 +66,7 @@ namespace Cyvatix.Core
 			}
 
 			// The sprite covers the whole texture and its pivot is at the centre.
-			Sprite result = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
-			
-			return result;
+			return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
 		}
 		/// <summary>
 		/// Загружает аудио из файла
