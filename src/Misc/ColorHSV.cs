@@ -93,51 +93,50 @@ namespace Cyvatix.Misc
 			}
 
 			// The sector 0 to 5 picks the RGB order; a hue of exactly 360 is taken as 0, red.
-			float hh = (h % 360.0f) / 60.0f;
-			int i = (int)Mathf.Floor (hh);
-			float dd = hh - i;
-			float pp = v;
-			float qq = pp * (1.0f - s);
-			float tt = pp * (1.0f - (s * dd));
-			float uu = pp * (1.0f - (s * (1.0f - dd)));
+			float sector = (h % 360.0f) / 60.0f;
+			int i = (int)Mathf.Floor (sector);
+			float fraction = sector - i;
+			float lowest = v * (1.0f - s);
+			float falling = v * (1.0f - (s * fraction));
+			float rising = v * (1.0f - (s * (1.0f - fraction)));
 
 			Color color = new Color (0.0f, 0.0f, 0.0f, a);
 			switch (i)
 			{
 				case 0:
-					color.r = pp;
-					color.g = uu;
-					color.b = qq;
+					color.r = v;
+					color.g = rising;
+					color.b = lowest;
 					break;
 
 				case 1:
-					color.r = tt;
-					color.g = pp;
-					color.b = qq;
+					color.r = falling;
+					color.g = v;
+					color.b = lowest;
 					break;
 
 				case 2:
-					color.r = qq;
-					color.g = pp;
-					color.b = uu;
+					color.r = lowest;
+					color.g = v;
+					color.b = rising;
 					break;
 
 				case 3:
-					color.r = qq;
-					color.g = tt;
-					color.b = pp;
+					color.r = lowest;
+					color.g = falling;
+					color.b = v;
 					break;
 
 				case 4:
-					color.r = uu;
-					color.g = qq;
-					color.b = pp;
+					color.r = rising;
+					color.g = lowest;
+					color.b = v;
 					break;
 
 				default:
-					color.r = pp;
-					color.g = qq;
-					color.b = tt;
+					color.r = v;
+					color.g = lowest;
+					color.b = falling;
 					break;
 			}
 
