@@ -150,7 +150,7 @@ namespace Cyvatix.Misc
 		/// <param name="s">Color's saturation.</param>
 		/// <param name="v">Color's value.</param>
 		/// <returns>Color;</returns>
-		public static Color GetRandomColor (float h, float s, float v)
+		public static Color GetColor (float h, float s, float v)
 		{
 			ColorHSV color = new ColorHSV (h, s, v);
 			return color.ToColor();
