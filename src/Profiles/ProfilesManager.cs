@@ -117,17 +117,17 @@ namespace Cyvatix.Profiles
 
 		public bool SaveGeneral()
 		{
-			string text = GetSavePath() + m_saveFileName;
+			string path = GetSavePath() + m_saveFileName;
 			JsonWriter writer;
 			if (IsDebug())
 			{
-				text += ".json";
-				writer = GetWriterJSON(text);
+				path += ".json";
+				writer = GetWriterJSON(path);
 			}
 			else
 			{
-				text += ".bin";
-				writer = GetWriterBSON(text);
+				path += ".bin";
+				writer = GetWriterBSON(path);
 			}
 			// The output is indented. FieldLevel entries still come out on one line each, because
 			// their converter turns indentation off while writing.
@@ -140,17 +140,17 @@ namespace Cyvatix.Profiles
 
 		public bool LoadGeneral()
 		{
-			string text = GetSavePath() + m_saveFileName;
+			string path = GetSavePath() + m_saveFileName;
 			JsonReader reader;
 			if (IsDebug())
 			{
-				text += ".json";
-				reader = GetReaderJSON(text);
+				path += ".json";
+				reader = GetReaderJSON(path);
 			}
 			else
 			{
-				text += ".bin";
-				reader = GetReaderBSON(text);
+				path += ".bin";
+				reader = GetReaderBSON(path);
 			}
 			// With no file on disk, the current settings are written instead, so the first run
 			// creates the file.
@@ -183,9 +183,7 @@ namespace Cyvatix.Profiles
 
 		public bool SaveProfiles()
 		{
-			Profile[] componentsInChildren = GetComponentsInChildren<Profile>();
-			Profile[] array = componentsInChildren;
-			foreach (Profile profile in array)
+			foreach (Profile profile in GetComponentsInChildren<Profile>())
 			{
 				if (!SaveProfile(profile))
 				{
@@ -200,13 +198,12 @@ namespace Cyvatix.Profiles
 			// Each profile name is taken from a file name without its extension. Files with other
 			// extensions are skipped.
 			string[] files = Directory.GetFiles(GetProfilePath());
-			string text = (IsDebug() ? ".json" : ".prf");
-			string[] array = files;
-			foreach (string text2 in array)
+			string extension = (IsDebug() ? ".json" : ".prf");
+			foreach (string file in files)
 			{
-				if (Path.GetExtension(text2) == text)
+				if (Path.GetExtension(file) == extension)
 				{
-					string profileName = Path.GetFileNameWithoutExtension(text2);
+					string profileName = Path.GetFileNameWithoutExtension(file);
 					if (!ProfileExists(profileName))
 					{
 						CreateProfile(profileName);
@@ -215,11 +212,9 @@ namespace Cyvatix.Profiles
 			}
 			// Every child is loaded, including those with no file yet. LoadProfile saves those
 			// immediately.
-			Profile[] componentsInChildren = GetComponentsInChildren<Profile>();
-			Profile[] array2 = componentsInChildren;
-			foreach (Profile thatProfile in array2)
+			foreach (Profile profile in GetComponentsInChildren<Profile>())
 			{
-				if (!LoadProfile(thatProfile))
+				if (!LoadProfile(profile))
 				{
 					return false;
 				}
@@ -272,18 +267,18 @@ namespace Cyvatix.Profiles
 			// The profile is detached first because Destroy takes effect later. Without this, the
 			// search below could pick the dying profile as the new current one.
 			profile.transform.parent = null;
-			string text = (IsDebug() ? ".json" : ".prf");
-			File.Delete(GetProfilePath() + profile.name + text);
+			string extension = (IsDebug() ? ".json" : ".prf");
+			File.Delete(GetProfilePath() + profile.name + extension);
 			if (CurrentName == profileName)
 			{
-				Profile[] componentsInChildren = GetComponentsInChildren<Profile>();
-				if (componentsInChildren.Length == 0)
+				Profile[] remainingProfiles = GetComponentsInChildren<Profile>();
+				if (remainingProfiles.Length == 0)
 				{
 					m_currentProfile = null;
 				}
 				else
 				{
-					m_currentProfile = componentsInChildren[0];
+					m_currentProfile = remainingProfiles[0];
 				}
 				// The general file is saved again after the current profile changes.
 				SaveGeneral();
@@ -305,8 +300,7 @@ namespace Cyvatix.Profiles
 
 		public T GetField<T>(string settingName) where T : FieldBase
 		{
-			FieldBase[] fields = m_fields;
-			foreach (FieldBase fieldBase in fields)
+			foreach (FieldBase fieldBase in m_fields)
 			{
 				if (fieldBase.Name == settingName && fieldBase is T)
 				{
@@ -316,7 +310,7 @@ namespace Cyvatix.Profiles
 			// Unlike Profile.GetField, a missing setting here only logs a warning and returns
 			// null.
 			Log.Warning("Общая настройка '{0}' типа {1} не найдена.", settingName, typeof(T).FullName);
-			return (T)null;
+			return null;
 		}
 
 		/// <summary>
@@ -347,76 +341,76 @@ namespace Cyvatix.Profiles
 		private string GetSavePath()
 		{
 			// The app's own data folder on the running platform.
-			string text = Application.persistentDataPath + "/";
+			string path = Application.persistentDataPath + "/";
 			if (IsDebug())
 			{
 				// Debug example: with data folder "/data/data/a.b/files" and version 2, the path
 				// "/data/data/a.b/files/" becomes "/data/data/a.b/files_d2/".
-				text = text.Remove(text.Length - 1) + "_d" + Version + "/";
+				path = path.Remove(path.Length - 1) + "_d" + Version + "/";
 			}
-			if (!Directory.Exists(text))
+			if (!Directory.Exists(path))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(path);
 			}
-			return text;
+			return path;
 		}
 
 		private string GetProfilePath()
 		{
-			string text = GetSavePath() + m_profilesDirectory + "/";
-			if (!Directory.Exists(text))
+			string path = GetSavePath() + m_profilesDirectory + "/";
+			if (!Directory.Exists(path))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(path);
 			}
-			return text;
+			return path;
 		}
 
-		private bool SaveProfile(Profile thatProfile)
+		private bool SaveProfile(Profile profile)
 		{
-			string text = GetProfilePath() + thatProfile.name;
+			string path = GetProfilePath() + profile.name;
 			JsonWriter jsonWriter;
 			if (IsDebug())
 			{
-				text += ".json";
-				jsonWriter = GetWriterJSON(text);
+				path += ".json";
+				jsonWriter = GetWriterJSON(path);
 			}
 			else
 			{
-				text += ".prf";
-				jsonWriter = GetWriterBSON(text);
+				path += ".prf";
+				jsonWriter = GetWriterBSON(path);
 			}
 			if (jsonWriter == null)
 			{
 				return false;
 			}
 			jsonWriter.Formatting = Formatting.Indented;
-			new Converter().WriteJson(jsonWriter, thatProfile, new Newtonsoft.Json.JsonSerializer());
+			new Converter().WriteJson(jsonWriter, profile, new Newtonsoft.Json.JsonSerializer());
 			jsonWriter.Close();
 			return true;
 		}
 
-		private bool LoadProfile(Profile thatProfile)
+		private bool LoadProfile(Profile profile)
 		{
-			string text = GetProfilePath() + thatProfile.name;
+			string path = GetProfilePath() + profile.name;
 			JsonReader jsonReader;
 			if (IsDebug())
 			{
-				text += ".json";
-				jsonReader = GetReaderJSON(text);
+				path += ".json";
+				jsonReader = GetReaderJSON(path);
 			}
 			else
 			{
-				text += ".prf";
-				jsonReader = GetReaderBSON(text);
+				path += ".prf";
+				jsonReader = GetReaderBSON(path);
 			}
 			if (jsonReader == null)
 			{
-				return SaveProfile(thatProfile);
+				return SaveProfile(profile);
 			}
 			// The data is read into the existing Profile object rather than into a new one.
 			try
 			{
-				new Converter().ReadJson(jsonReader, thatProfile.GetType(), thatProfile, new Newtonsoft.Json.JsonSerializer());
+				new Converter().ReadJson(jsonReader, profile.GetType(), profile, new Newtonsoft.Json.JsonSerializer());
 			}
 			finally
 			{
@@ -452,28 +446,28 @@ namespace Cyvatix.Profiles
 			// For example, a saved version of 1.9 and a current version of 1.2 both floor to 1, so
 			// the saves are kept. A saved version of 1.9 and a current version of 2.0 differ, so
 			// everything is deleted.
-			bool flag = Mathf.FloorToInt(version) == Mathf.FloorToInt(m_version);
-			if (!flag)
+			bool sameMajorVersion = Mathf.FloorToInt(version) == Mathf.FloorToInt(m_version);
+			if (!sameMajorVersion)
 			{
 				Log.Warning("Версии не совпадают.");
 				DeleteAllFiles();
 			}
-			return flag;
+			return sameMajorVersion;
 		}
 
 		private float GetVersion()
 		{
-			string text = GetSavePath() + m_saveFileName;
+			string path = GetSavePath() + m_saveFileName;
 			JsonReader jsonReader;
 			if (!IsDebug())
 			{
-				text += ".bin";
-				jsonReader = GetReaderBSON(text);
+				path += ".bin";
+				jsonReader = GetReaderBSON(path);
 			}
 			else
 			{
-				text += ".json";
-				jsonReader = GetReaderJSON(text);
+				path += ".json";
+				jsonReader = GetReaderJSON(path);
 			}
 			if (jsonReader == null)
 			{
@@ -502,35 +496,33 @@ namespace Cyvatix.Profiles
 			{
 				return m_version - 1f;
 			}
-			float num = (float)value;
-			return num;
+			return (float)value;
 		}
 
 		private bool CheckSave()
 		{
-			string text = (IsDebug() ? ".json" : ".bin");
-			string path = GetSavePath() + m_saveFileName + text;
-			bool flag = File.Exists(path);
-			if (!flag)
+			string extension = (IsDebug() ? ".json" : ".bin");
+			string path = GetSavePath() + m_saveFileName + extension;
+			bool exists = File.Exists(path);
+			if (!exists)
 			{
 				// Profile files are never kept once the general file is gone.
 				DeleteAllFiles();
 			}
-			return flag;
+			return exists;
 		}
 
 		private void DeleteAllFiles()
 		{
 			// Every file in the profiles folder is deleted, whatever its extension.
 			string[] files = Directory.GetFiles(GetProfilePath());
-			string[] array = files;
-			foreach (string path in array)
+			foreach (string path in files)
 			{
 				File.Delete(path);
 			}
-			string text = (IsDebug() ? ".json" : ".bin");
-			string path2 = GetSavePath() + m_saveFileName + text;
-			File.Delete(path2);
+			string extension = (IsDebug() ? ".json" : ".bin");
+			string savePath = GetSavePath() + m_saveFileName + extension;
+			File.Delete(savePath);
 		}
 
 		/// <summary>
