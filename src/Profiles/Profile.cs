@@ -16,19 +16,18 @@ namespace Cyvatix.Profiles
 		/// </summary>
 		public T GetField<T>(string settingName) where T : FieldBase
 		{
-			FieldBase[] fields = m_fields;
-			foreach (FieldBase fieldBase in fields)
+			foreach (FieldBase fieldBase in m_fields)
 			{
 				if (fieldBase.Name == settingName && fieldBase is T)
 				{
-					return (T)(object)fieldBase;
+					return (T)fieldBase;
 				}
 			}
 			// When no match is found, an error is logged, the editor is paused and null is
 			// returned.
 			Log.Error("Свойство '{0}' типа '{1}' в профиле '{2}' не найдено.", settingName, typeof(T).FullName, base.name);
 			Debug.Break();
-			return (T)null;
+			return null;
 		}
 
 		private void Awake()
