@@ -52,13 +52,12 @@ namespace Cyvatix.Profiles
 				FieldLevel.CustomField[] customFields = v.CustomFields;
 				foreach (FieldLevel.CustomField customField in customFields)
 				{
-					FieldLevel.CustomField customField2 = customField;
 					writer.WriteStartObject();
 					writer.WritePropertyName("Name");
-					writer.WriteValue(customField2.Name);
+					writer.WriteValue(customField.Name);
 					writer.WriteWhitespace(" ");
 					writer.WritePropertyName("Value");
-					writer.WriteValue(customField2.Value);
+					writer.WriteValue(customField.Value);
 					writer.WriteEndObject();
 				}
 				writer.WriteEndArray();
@@ -107,13 +106,13 @@ namespace Cyvatix.Profiles
 				// taken once before the loop began.
 				foreach (JToken item in value.Children())
 				{
-					JObject jObject2 = item as JObject;
+					JObject customFieldObject = item as JObject;
 					FieldLevel.CustomField customField = new FieldLevel.CustomField();
-					if (jObject2.TryGetValue("Name", out value))
+					if (customFieldObject.TryGetValue("Name", out value))
 					{
 						customField.Name = (string)value;
 					}
-					if (jObject2.TryGetValue("Value", out value))
+					if (customFieldObject.TryGetValue("Value", out value))
 					{
 						customField.Value = (string)value;
 					}
