@@ -13,7 +13,7 @@ namespace Cyvatix.Profiles
 		protected override void WriteAdditionData(JsonWriter writer, FieldBase target, Newtonsoft.Json.JsonSerializer serializer)
 		{
 			FieldPacksList fieldPacksList = target as FieldPacksList;
-			if (!(fieldPacksList == null))
+			if (fieldPacksList != null)
 			{
 				// Nothing extra is written when the target is not a FieldPacksList.
 				serializer.Serialize(writer, fieldPacksList.Packs);
