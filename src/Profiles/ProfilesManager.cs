@@ -224,8 +224,7 @@ namespace Cyvatix.Profiles
 
 		public Profile GetProfile(string profileName)
 		{
-			Profile[] allProfiles = AllProfiles;
-			foreach (Profile profile in allProfiles)
+			foreach (Profile profile in AllProfiles)
 			{
 				if (profile.name == profileName)
 				{
@@ -327,8 +326,7 @@ namespace Cyvatix.Profiles
 
 		private bool ProfileExists(string profileName)
 		{
-			Profile[] allProfiles = AllProfiles;
-			foreach (Profile profile in allProfiles)
+			foreach (Profile profile in AllProfiles)
 			{
 				if (profile.name == profileName)
 				{
