@@ -522,7 +522,7 @@ namespace Cyvatix.Tests
 		{
 			var go = Build("Slides");
 			var slides = new[] { Slide<SlideBase>("A", go.transform, 1), Slide<SlideBase>("B", go.transform, 1), Slide<SlideBase>("C", go.transform, 1) };
-			var controller = go.AddComponent<SlideControllerСross>();
+			var controller = go.AddComponent<SlideControllerCross>();
 			controller.DoAutoChange = true;
 			int all = 0, single = 0;
 			controller.OnAllSlidesFinished.AddListener(() => all++);

@@ -9,7 +9,7 @@ namespace Cyvatix.UI
 	/// Cross-fade variant: the next slide is shown as soon as the current one starts hiding, so the
 	/// two animations overlap.
 	/// </summary>
-	public class SlideControllerСross : SlideControllerBase
+	public class SlideControllerCross : SlideControllerBase
 	{
 		public override bool Run()
 		{
