@@ -51,7 +51,7 @@ namespace Cyvatix.UI
 			{
 				// The value is accepted only if it names an existing child and differs from the
 				// current one. Before Awake the list of names is empty, so every value is ignored.
-				if (!(m_lockSticker == value) && m_stickerNames.Contains(value))
+				if (m_lockSticker != value && m_stickerNames.Contains(value))
 				{
 					if (m_isLocked)
 					{
@@ -91,33 +91,32 @@ namespace Cyvatix.UI
 		{
 			// Every direct child becomes a sticker. With duplicate names, lookups find the first
 			// child.
-			foreach (Transform item in base.transform)
+			foreach (Transform child in transform)
 			{
-				GameObject gameObject = item.gameObject;
-				m_stickers.Add(gameObject);
-				m_stickerNames.Add(gameObject.name);
-				gameObject.SetActive(false);
+				GameObject sticker = child.gameObject;
+				m_stickers.Add(sticker);
+				m_stickerNames.Add(sticker.name);
+				sticker.SetActive(false);
 			}
 			// Once all children are hidden, the lock sticker's serialized state is applied again.
 			ShowSticker(m_lockSticker, m_isLocked);
-			Button component = GetComponent<Button>();
-			component.onClick.AddListener(ClickHandler);
+			GetComponent<Button>().onClick.AddListener(ClickHandler);
 		}
 
-		private bool ShowSticker(string name, bool flag)
+		private bool ShowSticker(string name, bool visible)
 		{
 			// Returns false for an unknown name or a destroyed child.
-			int num = m_stickerNames.IndexOf(name);
-			if (num < 0)
+			int index = m_stickerNames.IndexOf(name);
+			if (index < 0)
 			{
 				return false;
 			}
-			GameObject gameObject = m_stickers[num];
-			if (gameObject == null)
+			GameObject sticker = m_stickers[index];
+			if (sticker == null)
 			{
 				return false;
 			}
-			gameObject.SetActive(flag);
+			sticker.SetActive(visible);
 			return true;
 		}
 	}
