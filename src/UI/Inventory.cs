@@ -32,17 +32,17 @@ namespace Cyvatix.UI
 			{
 				// Fractional parts are dropped, and zero or negative sizes are ignored. For
 				// example, (3.7, 2.2) becomes 3×2, and MaxCount is capped at 6.
-				int num = Mathf.FloorToInt(value.x);
-				int num2 = Mathf.FloorToInt(value.y);
-				if (num <= 0 || num2 <= 0)
+				int rows = Mathf.FloorToInt(value.x);
+				int columns = Mathf.FloorToInt(value.y);
+				if (rows <= 0 || columns <= 0)
 				{
 					return;
 				}
-				m_size = new Vector2(num, num2);
-				int num3 = num * num2;
-				if (MaxCount > num3)
+				m_size = new Vector2(rows, columns);
+				int cellCount = rows * columns;
+				if (MaxCount > cellCount)
 				{
-					MaxCount = num3;
+					MaxCount = cellCount;
 				}
 				// Before Awake there is no grid, so only m_size changes.
 				if (m_content != null)
@@ -63,10 +63,10 @@ namespace Cyvatix.UI
 				// The value is capped at the cell count; with a 2×2 size, setting 10 stores 4.
 				// Negative values are not clamped.
 				m_maxObjects = value;
-				float num = m_size.x * m_size.y;
-				if ((float)m_maxObjects > num)
+				float cellCount = m_size.x * m_size.y;
+				if (m_maxObjects > cellCount)
 				{
-					m_maxObjects = Mathf.FloorToInt(num);
+					m_maxObjects = Mathf.FloorToInt(cellCount);
 				}
 			}
 		}
@@ -88,23 +88,22 @@ namespace Cyvatix.UI
 			GameObject[][] items = m_content.Items;
 			// The rows are bounded by m_size.x, so Items must have at least that many rows. The
 			// length of each row comes from the array itself.
-			for (int i = 0; (float)i < m_size.x; i++)
+			for (int i = 0; i < m_size.x; i++)
 			{
-				int num = items[i].Length;
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < items[i].Length; j++)
 				{
-					GameObject gameObject = items[i][j];
-					if (gameObject == null)
+					GameObject item = items[i][j];
+					if (item == null)
 					{
 						continue;
 					}
-					if (gameObject.name == objectName)
+					if (item.name == objectName)
 					{
 						// The item is popped and handed back to the caller. The emptiness check
 						// runs before returning.
 						m_content.Pop(i, j);
 						CheckIfEmpty();
-						return gameObject;
+						return item;
 					}
 				}
 			}
@@ -118,19 +117,18 @@ namespace Cyvatix.UI
 				return null;
 			}
 			GameObject[][] items = m_content.Items;
-			for (int i = 0; (float)i < m_size.x; i++)
+			for (int i = 0; i < m_size.x; i++)
 			{
-				int num = items[i].Length;
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < items[i].Length; j++)
 				{
-					GameObject gameObject = items[i][j];
-					if (gameObject == null)
+					GameObject item = items[i][j];
+					if (item == null)
 					{
 						continue;
 					}
-					if (gameObject.name == objectName)
+					if (item.name == objectName)
 					{
-						return gameObject;
+						return item;
 					}
 				}
 			}
@@ -162,20 +160,19 @@ namespace Cyvatix.UI
 				return;
 			}
 			GameObject[][] items = m_content.Items;
-			for (int i = 0; (float)i < m_size.x; i++)
+			for (int i = 0; i < m_size.x; i++)
 			{
-				int num = items[i].Length;
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < items[i].Length; j++)
 				{
-					GameObject gameObject = items[i][j];
-					if (gameObject == null)
+					GameObject item = items[i][j];
+					if (item == null)
 					{
 						continue;
 					}
-					if (gameObject.name == objectName)
+					if (item.name == objectName)
 					{
 						// Only the first item with a matching name is removed.
-						m_content.Remove(gameObject);
+						m_content.Remove(item);
 						CheckIfEmpty();
 						return;
 					}
