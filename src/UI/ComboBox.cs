@@ -37,7 +37,7 @@ namespace Cyvatix.UI
 		/// The toggle relies on this flag, not on the container's actual state, so it starts on the
 		/// assumption that the list is visible.
 		/// </summary>
-		private bool m_conteinerVisible = true;
+		private bool m_containerVisible = true;
 
 		public int CurrentIndex
 		{
@@ -123,12 +123,11 @@ namespace Cyvatix.UI
 
 		public void AddItems(params Dictionary<string, object>[] dataList)
 		{
-			if (!(m_itemPrefab == null) && dataList != null)
+			if (m_itemPrefab != null && dataList != null)
 			{
 				// Each dictionary creates one instance of the prefab. A null entry still adds an
 				// item, which keeps the prefab's own data.
-				Dictionary<string, object>[] array = dataList;
-				foreach (Dictionary<string, object> data in array)
+				foreach (Dictionary<string, object> data in dataList)
 				{
 					UiItem item = Object.Instantiate(m_itemPrefab);
 					item.Init();
@@ -143,7 +142,7 @@ namespace Cyvatix.UI
 
 		public void AddItem(UiItem item)
 		{
-			if (!(item == null) && !(m_container == null))
+			if (item != null && m_container != null)
 			{
 				item.Init();
 				m_container.AddItem(item);
@@ -190,7 +189,7 @@ namespace Cyvatix.UI
 		{
 			if (null != m_container)
 			{
-				m_conteinerVisible = true;
+				m_containerVisible = true;
 				m_container.Show();
 				OnShowContainer.Invoke();
 			}
@@ -204,7 +203,7 @@ namespace Cyvatix.UI
 		{
 			if (m_container != null)
 			{
-				m_conteinerVisible = false;
+				m_containerVisible = false;
 				m_container.Hide();
 			}
 			else
@@ -237,18 +236,18 @@ namespace Cyvatix.UI
 				return;
 			}
 			UiItem[] items = Items;
-			int num = 0;
-			// The index is found by a linear search. If the item is not found, num ends equal to
+			int index = 0;
+			// The index is found by a linear search. If the item is not found, index ends equal to
 			// items.Length.
-			for (; num < items.Length && !(items[num] == item); num++)
+			for (; index < items.Length && items[index] != item; index++)
 			{
 			}
 			// The menu data and the index change only when a different index is chosen. The list
 			// is hidden and OnCurrentChanged is raised in every case.
-			if (m_menu != null && num != m_currentItem)
+			if (m_menu != null && index != m_currentItem)
 			{
 				m_menu.Data = item.Data;
-				m_currentItem = num;
+				m_currentItem = index;
 			}
 			HideContainer();
 			OnCurrentChanged.Invoke(item);
@@ -293,11 +292,10 @@ namespace Cyvatix.UI
 				Log.Error("Контейнер не был задан.");
 				return;
 			}
-			UiItem[] items = Items;
-			foreach (UiItem uiItem in items)
+			foreach (UiItem item in Items)
 			{
-				uiItem.Init();
-				RegisterItem(uiItem);
+				item.Init();
+				RegisterItem(item);
 			}
 			// With an empty container, the setter ignores 0, so the index stays -1 and the menu
 			// keeps its own data.
@@ -310,7 +308,7 @@ namespace Cyvatix.UI
 
 		private void HideOrShowContainer()
 		{
-			if (m_conteinerVisible)
+			if (m_containerVisible)
 			{
 				HideContainer();
 			}
