@@ -78,14 +78,14 @@ namespace Cyvatix.UI
 			{
 				return null;
 			}
-			int[] array = new int[count];
+			int[] values = new int[count];
 			for (int i = 0; i < count; i++)
 			{
 				// Random.Range for integers excludes its upper bound, hence the +1. For example,
 				// Min 1 and Max 6 calls Range(1, 7) and yields 1 to 6.
-				array[i] = UnityEngine.Random.Range(Min, Max + 1);
+				values[i] = UnityEngine.Random.Range(Min, Max + 1);
 			}
-			return array;
+			return values;
 		}
 
 		public virtual void ExCast(int count = 1)

@@ -276,9 +276,9 @@ namespace Cyvatix.UI
             // When item is not found the loop runs to the end and the index equals the item count,
             // which CurrentItem then treats as no selection.
             var index = 0;
-            foreach (var container in Items)
+            foreach (var listItem in Items)
             {
-                if (container == item)
+                if (listItem == item)
                 {
                     break;
                 }
