@@ -266,14 +266,13 @@ namespace Cyvatix.UI
 		}
 		private string GetConfigText()
 		{
-			string text = this.ConfigPath;
+			string path = this.ConfigPath;
 			// The extension is optional in the path: "intro" becomes "intro.json".
-			if (!text.EndsWith(".json"))
+			if (!path.EndsWith(".json"))
 			{
-				text += ".json";
+				path += ".json";
 			}
-			string result = WWWLoader.LoadText(text);
-			return result;
+			return WWWLoader.LoadText(path);
 		}
 		/// <summary>
 		/// Destroys the child slide objects immediately, so the GetComponentsInChildren scan that
@@ -286,14 +285,14 @@ namespace Cyvatix.UI
 			for (int i = 0; i < components.Length; i++)
 			{
 				SlideBase slideBase = components[i];
-				GameObject gameObject = slideBase.gameObject;
-				if (gameObject == base.gameObject)
+				GameObject slideObject = slideBase.gameObject;
+				if (slideObject == gameObject)
 				{
 					Object.DestroyImmediate(slideBase);
 				}
 				else
 				{
-					Object.DestroyImmediate(gameObject);
+					Object.DestroyImmediate(slideObject);
 				}
 			}
 		}
@@ -302,10 +301,9 @@ namespace Cyvatix.UI
 		/// </summary>
 		protected SlideBase GetPrefab(string prefabType)
 		{
-			Data[] slideTypePrefabs = this.m_slideTypePrefabs;
-			for (int i = 0; i < slideTypePrefabs.Length; i++)
+			for (int i = 0; i < this.m_slideTypePrefabs.Length; i++)
 			{
-				SlideControllerBase.Data data = slideTypePrefabs[i];
+				SlideControllerBase.Data data = this.m_slideTypePrefabs[i];
 				if (data.Key == prefabType)
 				{
 					return data.Slide;
