@@ -476,12 +476,12 @@ namespace Cyvatix.UI
         /// <summary>
         /// Wrapper for the <see cref="List{Transform}.Sort(Comparison{Transform})"/> method.
         /// </summary>
-        /// <param name="comparsion">Значение типа <see cref="Comparison{Transform}"/> с правилом сравнения двух однотипных объектов.</param>
-        public void Sort(Comparison<Transform> comparsion)
+        /// <param name="comparison">Значение типа <see cref="Comparison{Transform}"/> с правилом сравнения двух однотипных объектов.</param>
+        public void Sort(Comparison<Transform> comparison)
         {
             // Reordering m_cells alone would not move anything on screen; the sibling indices
             // below make the GridLayoutGroup draw cells in the new order.
-            m_cells.Sort(comparsion);
+            m_cells.Sort(comparison);
             for (var i = 0; i < m_cells.Count; ++i)
             {
                 // Sibling index i matches list index i only because the cells are the only
@@ -494,11 +494,11 @@ namespace Cyvatix.UI
         /// Включает или отключает элементы указанного столбца.
         /// </summary>
         /// <param name="columnIndex">Индекс столбца.</param>
-        private void EnabledColumn(int columnIndex, bool flag)
+        private void EnabledColumn(int columnIndex, bool enable)
         {
             for (var i = 0; i < m_rows; ++i)
             {
-                EnabledItem(i, columnIndex, flag);
+                EnabledItem(i, columnIndex, enable);
             }
         }
 
@@ -506,11 +506,11 @@ namespace Cyvatix.UI
         /// Включает или отключает элементы указанной строки.
         /// </summary>
         /// <param name="rowIndex">Индекс строки.</param>
-        private void EnabledRow(int rowIndex, bool flag)
+        private void EnabledRow(int rowIndex, bool enable)
         {
             for (var i = 0; i < m_columns; ++i)
             {
-                EnabledItem(rowIndex, i, flag);
+                EnabledItem(rowIndex, i, enable);
             }
         }
 
@@ -519,7 +519,7 @@ namespace Cyvatix.UI
         /// </summary>
         /// <param name="rowIndex">Индекс строки.</param>
         /// <param name="columnIndex">Индекс столбца.</param>
-        private void EnabledItem(int rowIndex, int columnIndex, bool flag)
+        private void EnabledItem(int rowIndex, int columnIndex, bool enable)
         {
             var item = GetItem(rowIndex, columnIndex);
             if (item == null)
@@ -530,7 +530,7 @@ namespace Cyvatix.UI
             var graphic = item.GetComponent<Graphic>();
             if (graphic != null)
             {
-                graphic.enabled = flag;
+                graphic.enabled = enable;
             }
         }
 
@@ -538,7 +538,7 @@ namespace Cyvatix.UI
         /// Включает или отключает компонент Graphics указанного элемента.
         /// </summary>
         /// <param name="index">Одномерный индекс, формально матрица строится из массива.</param>
-        private void EnabledItem(int index, bool flag)
+        private void EnabledItem(int index, bool enable)
         {
             var item = GetItem(index);
             if (item == null)
@@ -549,7 +549,7 @@ namespace Cyvatix.UI
             var graphic = item.GetComponent<Graphic>();
             if (graphic != null)
             {
-                graphic.enabled = flag;
+                graphic.enabled = enable;
             }
         }
         
