@@ -24,7 +24,7 @@ namespace Cyvatix.WebServices
         /// <summary>
         /// Достать из заданной очереди первый тип врапера.
         /// </summary>
-        public WrapperType Deueue(string queueName)
+        public WrapperType Dequeue(string queueName)
         {
             // Проверка входных данных.
             if (!m_wrapperTypes.ContainsKey(queueName))
@@ -53,7 +53,7 @@ namespace Cyvatix.WebServices
             {
                 return WrapperType.DUMMY;
             }
-            // Same rules as Deueue, but the element stays in the queue.
+            // Same rules as Dequeue, but the element stays in the queue.
             if (m_wrapperTypes[queueName].Count == 0)
             {
                 return WrapperType.DUMMY;

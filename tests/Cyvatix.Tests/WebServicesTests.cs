@@ -358,14 +358,14 @@ namespace Cyvatix.Tests
 			queue.Enqueue(name + "other", WrapperType.PARSE);
 
 			Assert.Equal(WrapperType.AD_MOB, queue.Peek(name));
-			Assert.Equal(WrapperType.AD_MOB, queue.Deueue(name));
+			Assert.Equal(WrapperType.AD_MOB, queue.Dequeue(name));
 			Assert.Equal(WrapperType.UNITY_ADS, queue.Peek(name));
-			Assert.Equal(WrapperType.UNITY_ADS, queue.Deueue(name));
+			Assert.Equal(WrapperType.UNITY_ADS, queue.Dequeue(name));
 			Assert.Equal(WrapperType.DUMMY, queue.Peek(name));
-			Assert.Equal(WrapperType.DUMMY, queue.Deueue(name));
+			Assert.Equal(WrapperType.DUMMY, queue.Dequeue(name));
 			Assert.Equal(WrapperType.DUMMY, queue.Peek(name + "missing"));
-			Assert.Equal(WrapperType.DUMMY, queue.Deueue(name + "missing"));
-			Assert.Equal(WrapperType.PARSE, queue.Deueue(name + "other"));
+			Assert.Equal(WrapperType.DUMMY, queue.Dequeue(name + "missing"));
+			Assert.Equal(WrapperType.PARSE, queue.Dequeue(name + "other"));
 		}
 
 		// ------------------------------------------------------------ EventManager
