@@ -20,11 +20,11 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Конструктор.
             /// </summary>
-            public InterstitialWrapper(MonoBehaviour gameObject, AdColonySettings.Interstitial settings)
+            public InterstitialWrapper(MonoBehaviour coroutineHost, AdColonySettings.Interstitial settings)
             {
                 // The MonoBehaviour is only used to host the load coroutine, so loading stops if
                 // it is destroyed.
-                GameObject = gameObject;
+                CoroutineHost = coroutineHost;
                 Settings = settings;
             }
 
@@ -33,7 +33,7 @@ namespace Cyvatix.WebServices
             /// </summary>
             public bool IsLoaded { get { return AdColony.IsVideoAvailable(Settings.m_zoneId); } }
 
-            private MonoBehaviour GameObject { get; set; }
+            private MonoBehaviour CoroutineHost { get; set; }
 
             private AdColonySettings.Interstitial Settings { get; set; }
 
@@ -62,7 +62,7 @@ namespace Cyvatix.WebServices
                     // nothing and waits for that load's result.
                     OnLoadResult += onResult;
                     if (LoadCoroutine == null) {
-                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
+                        LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
                     }
                 }
             }

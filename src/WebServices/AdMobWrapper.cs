@@ -203,9 +203,9 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Конструктор.
             /// </summary>
-            public InterstitialWrapper(MonoBehaviour gameObject, AdMobSettings.Interstitial interstitialSettings)
+            public InterstitialWrapper(MonoBehaviour coroutineHost, AdMobSettings.Interstitial interstitialSettings)
             {
-                GameObject = gameObject;
+                CoroutineHost = coroutineHost;
                 Settings = interstitialSettings;
             }
 
@@ -218,7 +218,7 @@ namespace Cyvatix.WebServices
             /// The MonoBehaviour that runs the wait coroutine; it must stay alive while a load is
             /// in progress.
             /// </summary>
-            private MonoBehaviour GameObject { get; set; }
+            private MonoBehaviour CoroutineHost { get; set; }
             private AdMobSettings.Interstitial Settings { get; set; }
             /// <summary>
             /// Not null while a load is being waited on. This flag, not Interstitial, blocks a
@@ -277,7 +277,7 @@ namespace Cyvatix.WebServices
 
                         // The plugin's load events do not report the result here. Instead a
                         // coroutine polls IsLoaded and reports back.
-                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
+                        LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
                     }
                 }
             }

@@ -30,13 +30,13 @@ namespace Cyvatix.WebServices
       /// <summary>
       /// Конструктор.
       /// </summary>
-      /// <param name="gameObject">Игровой объект.</param>
+      /// <param name="coroutineHost">Игровой объект.</param>
       /// <param name="settings">Параметры.</param>
-      public InterstitialWrapper(MonoBehaviour gameObject, UnityAdsSettings.Interstitial settings)
+      public InterstitialWrapper(MonoBehaviour coroutineHost, UnityAdsSettings.Interstitial settings)
       {
         // The host MonoBehaviour runs this wrapper's load coroutine. If the host is destroyed, a
         // pending wait stops with it.
-        GameObject = gameObject;
+        CoroutineHost = coroutineHost;
         Settings = settings;
       }
 
@@ -67,7 +67,7 @@ namespace Cyvatix.WebServices
           OnLoadResult += onResult;
           if(LoadCoroutine == null)
           {
-            LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
+            LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
           }
         }
       }
@@ -196,7 +196,7 @@ namespace Cyvatix.WebServices
         }
       }
 
-      private MonoBehaviour GameObject
+      private MonoBehaviour CoroutineHost
       {
         get;
         set;
