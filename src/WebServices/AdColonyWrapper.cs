@@ -103,10 +103,10 @@ namespace Cyvatix.WebServices
             /// </summary>
             private IEnumerator LoadCorountine() {
                 // Таймер.
-                var timeOut = Time.time;
+                var startTime = Time.time;
 
                 // Ожидание загрузки или истечения времени ожидания.
-                while (Time.time - timeOut < 60.0f) {
+                while (Time.time - startTime < 60.0f) {
                     // Polls once per frame. Time.time is scaled game time, so the 60-second limit
                     // does not advance while the time scale is zero.
                     if (IsLoaded) {
@@ -455,8 +455,8 @@ namespace Cyvatix.WebServices
             Log.Info("OnVideoFinished() Callback. adShown: {0}", adShown);
         }
 
-        private void OnVideoFinishedWithInfo(AdColonyAd adShown) {
-            Log.Info("OnVideoFinishedWithInfo() Callback. adShown: {0}", adShown.shown);
+        private void OnVideoFinishedWithInfo(AdColonyAd ad) {
+            Log.Info("OnVideoFinishedWithInfo() Callback. adShown: {0}", ad.shown);
         }
 
         private void OnV4VCResult(bool success, string name, int amount) {
