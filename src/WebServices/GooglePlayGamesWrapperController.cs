@@ -34,8 +34,7 @@ namespace Cyvatix.WebServices
         #region Скрытые методы
         #region Методы Unity
         /// <summary>
-        /// Unlike the other controllers, this one calls InitializeWrapper, so the Play Games chain
-        /// actually runs.
+        /// Runs the Play Games chain in Start, like the other controllers.
         /// </summary>
         private void Start()
         {
