@@ -20,11 +20,11 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Конструктор.
             /// </summary>
-            public InterstitialWrapper(MonoBehaviour gameObject, AdColonySettings.Interstitial settings)
+            public InterstitialWrapper(MonoBehaviour coroutineHost, AdColonySettings.Interstitial settings)
             {
                 // The MonoBehaviour is only used to host the load coroutine, so loading stops if
                 // it is destroyed.
-                GameObject = gameObject;
+                CoroutineHost = coroutineHost;
                 Settings = settings;
             }
 
@@ -33,7 +33,7 @@ namespace Cyvatix.WebServices
             /// </summary>
             public bool IsLoaded { get { return AdColony.IsVideoAvailable(Settings.m_zoneId); } }
 
-            private MonoBehaviour GameObject { get; set; }
+            private MonoBehaviour CoroutineHost { get; set; }
 
             private AdColonySettings.Interstitial Settings { get; set; }
 
@@ -62,7 +62,7 @@ namespace Cyvatix.WebServices
                     // nothing and waits for that load's result.
                     OnLoadResult += onResult;
                     if (LoadCoroutine == null) {
-                        LoadCoroutine = GameObject.StartCoroutine(LoadCorountine());
+                        LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
                     }
                 }
             }
@@ -103,10 +103,10 @@ namespace Cyvatix.WebServices
             /// </summary>
             private IEnumerator LoadCorountine() {
                 // Таймер.
-                var timeOut = Time.time;
+                var startTime = Time.time;
 
                 // Ожидание загрузки или истечения времени ожидания.
-                while (Time.time - timeOut < 60.0f) {
+                while (Time.time - startTime < 60.0f) {
                     // Polls once per frame. Time.time is scaled game time, so the 60-second limit
                     // does not advance while the time scale is zero.
                     if (IsLoaded) {
@@ -455,8 +455,8 @@ namespace Cyvatix.WebServices
             Log.Info("OnVideoFinished() Callback. adShown: {0}", adShown);
         }
 
-        private void OnVideoFinishedWithInfo(AdColonyAd adShown) {
-            Log.Info("OnVideoFinishedWithInfo() Callback. adShown: {0}", adShown.shown);
+        private void OnVideoFinishedWithInfo(AdColonyAd ad) {
+            Log.Info("OnVideoFinishedWithInfo() Callback. adShown: {0}", ad.shown);
         }
 
         private void OnV4VCResult(bool success, string name, int amount) {
