@@ -53,13 +53,13 @@ namespace Cyvatix.Adaptation
         /// </summary>
         public void SetValue(FormFactorTypes factor, ScaleCoefficientTypes coefficient, bool val)
         {
-            string l_name = coefficient.ToString();
-            string l_value = factor.ToString();
+            string l_row = coefficient.ToString();
+            string l_column = factor.ToString();
 
-            Table.AddRow(l_name);
-            Table.AddColumn(l_value);
+            Table.AddRow(l_row);
+            Table.AddColumn(l_column);
 
-            Table[l_name, l_value] = val;
+            Table[l_row, l_column] = val;
         }
 
         /// <summary>
