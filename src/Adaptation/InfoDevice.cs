@@ -137,7 +137,7 @@ namespace Cyvatix.Adaptation
             {
                 InfoDeviceSettings.FormFactorCondition l_currentFactor = l_possibleFormFactors[i];
 
-                if (l_maxFactor.ResolutionMatches(l_currentFactor.ScreenResolution))
+                if (l_maxFactor.ResolutionMatches(l_currentFactor.MinScreenResolution))
                     l_maxFactor = l_currentFactor;
             }
 

@@ -38,16 +38,16 @@ namespace Cyvatix.Adaptation
             }
 
             /// <summary>
-            /// The property name omits it, but this returns the minimum resolution, not the
+            /// This returns the minimum resolution, not the
             /// screen's own resolution.
             /// </summary>
-            public Vector2 ScreenResolution
+            public Vector2 MinScreenResolution
             {
                 get { return m_minScreenResolution; }
                 set { m_minScreenResolution = value; }
             }
 
-            public Vector2 ScreenSize
+            public Vector2 MinScreenSize
             {
                 get { return m_minScreenSize; }
                 set { m_minScreenSize = value; }
