@@ -128,10 +128,8 @@ public class GameplayBase : MonoBehaviour
     {
         OnWillRestart.Invoke(this);
 
-        bool result = true;
-
         OnDidRestart.Invoke(this);
-        return result;
+        return true;
     }
 
     /// <summary>
