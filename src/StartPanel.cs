@@ -11,8 +11,7 @@ public class StartPanel : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		string yourMotherHintText = SingletonGlobal<LocalizationManager>.Instance.GetText("goal_txt_tutorial");
-		m_hintText.text = yourMotherHintText;
+		m_hintText.text = SingletonGlobal<LocalizationManager>.Instance.GetText("goal_txt_tutorial");
 	}
 
 	public void OnStartButtonClick()
