@@ -282,8 +282,8 @@ public class ShopPanel : MonoBehaviour
 					if (b.gameObject.name == "Item01Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic01_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic1"))
@@ -297,8 +297,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item02Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic02_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic2"))
@@ -312,8 +312,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item03Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic03_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic3"))
@@ -327,8 +327,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item04Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic04_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic4"))
@@ -342,8 +342,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item05Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic05_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic5"))
@@ -357,8 +357,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item06Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_score_automatic06_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ScoreAutomatic6"))
@@ -401,8 +401,8 @@ public class ShopPanel : MonoBehaviour
 					if (b.gameObject.name == "Item01Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring01_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring1"))
@@ -413,8 +413,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item02Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring02_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring2"))
@@ -425,8 +425,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item03Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring03_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring3"))
@@ -437,8 +437,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item04Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring04_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring4"))
@@ -449,8 +449,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item05Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring05_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring5"))
@@ -461,8 +461,8 @@ public class ShopPanel : MonoBehaviour
 					else if (b.gameObject.name == "Item06Button")
 					{
 						string descriptionText = SingletonGlobal<LocalizationManager>.Instance.GetText("items_txt_obstacle_ignoring06_name");
-						var desriptionText = FindComponentInChildren<Text>(b, "DescriptionText");
-						desriptionText.text = descriptionText;
+						var descriptionTextText = FindComponentInChildren<Text>(b, "DescriptionText");
+						descriptionTextText.text = descriptionText;
 						
 						string priceText = "-";
 						if (WebServicesHelpers.mInApps.ContainsKey("ObstacleIgnoring6"))
