@@ -62,7 +62,7 @@ namespace Cyvatix.WebServices
                     // nothing and waits for that load's result.
                     OnLoadResult += onResult;
                     if (LoadCoroutine == null) {
-                        LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
+                        LoadCoroutine = CoroutineHost.StartCoroutine(WaitForLoad());
                     }
                 }
             }
@@ -101,7 +101,7 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Корутина - загрузка полноэкранной рекламы.
             /// </summary>
-            private IEnumerator LoadCorountine() {
+            private IEnumerator WaitForLoad() {
                 // Таймер.
                 var startTime = Time.time;
 

@@ -277,7 +277,7 @@ namespace Cyvatix.WebServices
 
                         // The plugin's load events do not report the result here. Instead a
                         // coroutine polls IsLoaded and reports back.
-                        LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
+                        LoadCoroutine = CoroutineHost.StartCoroutine(WaitForLoad());
                     }
                 }
             }
@@ -305,7 +305,7 @@ namespace Cyvatix.WebServices
             /// <summary>
             /// Сопрограмма загрузки.
             /// </summary>
-            private IEnumerator LoadCorountine()
+            private IEnumerator WaitForLoad()
             {
                 // Uses Time.time, which is scaled game time. With Time.timeScale at 0 the
                 // 600-second limit never runs out.

@@ -67,7 +67,7 @@ namespace Cyvatix.WebServices
           OnLoadResult += onResult;
           if(LoadCoroutine == null)
           {
-            LoadCoroutine = CoroutineHost.StartCoroutine(LoadCorountine());
+            LoadCoroutine = CoroutineHost.StartCoroutine(WaitForLoad());
           }
         }
       }
@@ -138,7 +138,7 @@ namespace Cyvatix.WebServices
       /// Корутина выполняет загрузку полноэкранной рекламы.
       /// </summary>
       /// <returns>Результат выполнения функции.</returns>
-      private IEnumerator LoadCorountine()
+      private IEnumerator WaitForLoad()
       {
         // The timeout is measured in Time.time, which is scaled game time, so time spent paused
         // does not count toward the 60 seconds.
