@@ -404,17 +404,7 @@ namespace Cyvatix.WebServices
 			IsWaitingResponse = false;
 			
 			// Отписываемся от событий.
-			OpenIABEventManager.billingSupportedEvent -= OnBillingSupportedEvent;
-			OpenIABEventManager.billingNotSupportedEvent -= OnBillingNotSupportedEvent;
-			OpenIABEventManager.consumePurchaseSucceededEvent -= OnConsumePurchaseSucceededEvent;
-			OpenIABEventManager.consumePurchaseFailedEvent -= OnConsumePurchaseFailedEvent;
-			OpenIABEventManager.queryInventorySucceededEvent -= OnQueryInventorySucceededEvent;
-			OpenIABEventManager.queryInventoryFailedEvent -= OnQueryInventoryFailedEvent;
-			OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceededEvent;
-			OpenIABEventManager.purchaseFailedEvent -= OnPurchaseFailedEvent;
-			OpenIABEventManager.restoreSucceededEvent -= OnRestoreSucceededEvent;
-			OpenIABEventManager.restoreFailedEvent -= OnRestoreFailedEvent;
-			OpenIABEventManager.transactionRestoredEvent -= OnTransactionRestoredEvent;
+			UnhookEvents();
 			
 			// Отключаемся от службы.
 			OpenIAB.unbindService();
@@ -695,6 +685,21 @@ namespace Cyvatix.WebServices
 			
 			// Disconnect refuses without a connection, so the handlers hooked by Connect are
 			// unhooked here; the next Connect hooks them again.
+			UnhookEvents();
+			
+			if(m_onConnectResult != null)
+			{
+				m_onConnectResult(false);
+			}
+
+            Log.Warning("Соединение не установлено. Сообщение: {0}.", errorMessage);
+		}
+		
+		/// <summary>
+		/// Снимает обработчики событий библиотеки, установленные в Connect.
+		/// </summary>
+		private void UnhookEvents()
+		{
 			OpenIABEventManager.billingSupportedEvent -= OnBillingSupportedEvent;
 			OpenIABEventManager.billingNotSupportedEvent -= OnBillingNotSupportedEvent;
 			OpenIABEventManager.consumePurchaseSucceededEvent -= OnConsumePurchaseSucceededEvent;
@@ -706,13 +711,6 @@ namespace Cyvatix.WebServices
 			OpenIABEventManager.restoreSucceededEvent -= OnRestoreSucceededEvent;
 			OpenIABEventManager.restoreFailedEvent -= OnRestoreFailedEvent;
 			OpenIABEventManager.transactionRestoredEvent -= OnTransactionRestoredEvent;
-			
-			if(m_onConnectResult != null)
-			{
-				m_onConnectResult(false);
-			}
-
-            Log.Warning("Соединение не установлено. Сообщение: {0}.", errorMessage);
 		}
 		
 		/// <summary>
